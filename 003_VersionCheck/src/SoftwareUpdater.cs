@@ -67,7 +67,7 @@ namespace VersionCheck
                 string[] files = Directory.GetFiles("update");
                 for (int i = 0; i < files.Length; i++)
                 {
-                    string name = files[i].Replace("update\\", "");
+                    string name = Path.GetFileName(files[i]);
                     File.Copy(files[i], name, true);
                 }
                 for(int i=0; i<ExecuteFiles.Count; i++)
