@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -10,6 +11,13 @@ using Xunit;
 
 static class Common
 {
+    /// <summary>The programs write into %AppData%\SolvaRex but leave its making to their start.</summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void MakeAppData()
+    {
+        Directory.CreateDirectory(AppData);
+    }
+
     public static string Top
     {
         get
@@ -36,6 +44,52 @@ static class Common
         string path = Path.Combine(AppData, "settings.ini");
         File.WriteAllLines(path, lines);
         return path;
+    }
+
+    /// <summary>A small video with sound that ffmpeg makes, in a new temporary folder.</summary>
+    public static string Video(string name, int seconds = 3, string size = "160x120")
+    {
+        string path = Path.Combine(TempDir(), name);
+        var p = Process.Start(new ProcessStartInfo("ffmpeg", "-loglevel error -f lavfi -i testsrc=size=" + size + ":rate=25 -f lavfi -i sine -t " + seconds +
+                                                              " -shortest -pix_fmt yuv420p \"" + path + "\"") { UseShellExecute = false });
+        p.WaitForExit();
+        return path;
+    }
+
+    /// <summary>FFMpegMgr with the ffmpeg.exe of bin/ (it looks beside the program, here the test host).</summary>
+    public static SolvaRex.FFMpegMgr Converter()
+    {
+        var ffmpeg = new SolvaRex.FFMpegMgr();
+        Set(ffmpeg, "_FFMpegPath", Path.Combine(Top, "bin") + "/");
+        Directory.CreateDirectory(Path.Combine(AppData, "data"));
+        return ffmpeg;
+    }
+
+    public static object Get(object target, string field)
+    {
+        return target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+    }
+
+    public static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+    }
+
+    public static object Call(object target, string method, params object[] args)
+    {
+        return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null,
+                                          Array.ConvertAll(args, arg => arg.GetType()), null).Invoke(target, args);
+    }
+
+    /// <summary>Waits up to the given seconds for the condition.</summary>
+    public static bool Eventually(Func<bool> condition, int seconds = 60)
+    {
+        for (int i = 0; i < seconds * 10; i++)
+        {
+            if (condition()) return true;
+            Thread.Sleep(100);
+        }
+        return condition();
     }
 
     public static string TempDir()
@@ -80,4 +134,10 @@ static class Common
         if (error != null) throw error;
         return result;
     }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>For C#'s module initializers, which net48's libraries lack.</summary>
+    sealed class ModuleInitializerAttribute : Attribute { }
 }

@@ -164,6 +164,18 @@ namespace SolvaRex {
 
             this.videoID = videoID;
             this.Playlist = Playlist;
+
+            // One check box per YouTube contact, named as the contact.
+            Contact[] contacts = Contact.GetByType(Contact.Types.YouTube);
+            for (int i = 0; i < contacts.Length; i++) {
+                CheckBox contact = new CheckBox();
+                contact.AutoSize = true;
+                contact.Location = new Point(8, 6 + i * 24);
+                contact.Text = contacts[i].Name;
+                contact.MouseMove += new MouseEventHandler(contact_MouseMove);
+                contact.MouseLeave += new EventHandler(contact_MouseLeave);
+                panelContacts.Controls.Add(contact);
+            }
         }
 
         /// <summary>

@@ -483,9 +483,11 @@ namespace SolvaRex
                 {
                     TubeMsg retMsg = new TubeMsg();
                     retMsg.Type = TubeMsg.MsgType.Finished;
-                    // The new video id is the last segment of the response path.
-                    int slashIndex = response.ResponseUri.AbsolutePath.LastIndexOf('/');
-                    retMsg.Text = response.ResponseUri.AbsolutePath.Substring(slashIndex + 1);
+                    // The new video id is the last segment of the new entry's URL, which the
+                    // answer's Location header names.
+                    string location = response.Headers["Location"];
+                    int slashIndex = location.LastIndexOf('/');
+                    retMsg.Text = location.Substring(slashIndex + 1);
                     notifyCallback(retMsg);
 
                     return responseText;

@@ -587,6 +587,7 @@ namespace SolvaRex
 				{
 					if (wmpManager.AddMovie(FullPath))
 					{
+						MovieFromWMPWaiting[FullPath] = FullPath;
 						if (ConfigManager.WMPShowNotification)
 						{
 							string message;

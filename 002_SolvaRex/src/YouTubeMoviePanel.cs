@@ -218,13 +218,15 @@ namespace SolvaRex
         
         /// <summary>
         /// Runs for the life of the process on one static thread shared by every panel, so
-        /// thumbnail fetches happen one panel at a time in queue order. A wait of -1 blocks until a
-        /// constructor pulses the lock; once a job has run, the wait drops to 400 ms so queued and
-        /// retried panels are drained without a new pulse.
+        /// thumbnail fetches happen one panel at a time in queue order. The starting wait of 0
+        /// lets the first pass find the panel that started the thread, whose pulse came before the
+        /// thread waited. A wait of -1 blocks until a constructor pulses the lock; once a job has
+        /// run, the wait drops to 400 ms so queued and retried panels are drained without a new
+        /// pulse.
         /// </summary>
         private static void Thread_GetThumbnails()
         {
-            int WaiterTimer = -1; // In milliseconds
+            int WaiterTimer = 0; // In milliseconds
             while (true)
             {
                 lock (ThumbnailsThreadLocker)
@@ -620,8 +622,23 @@ namespace SolvaRex
             } 
         }
 
+        /// <summary>
+        /// While a single video's box is checked, its combo offers the positions 1 to
+        /// PlaylistCounter, keeping the one selected.
+        /// </summary>
         private void CalculatePlaylistPosition()
         {
+            bool selected = checkBoxSelectMovie.Checked && !IsPlaylist;
+            labelPlaylistPosition.Visible = comboBoxPlaylistPosition.Visible = selected;
+            if (!selected)
+                return;
+
+            int selectedIndex = comboBoxPlaylistPosition.SelectedIndex;
+            comboBoxPlaylistPosition.Items.Clear();
+            for (int i = 1; i <= PlaylistCounter; i++)
+                comboBoxPlaylistPosition.Items.Add(i);
+            if (selectedIndex < comboBoxPlaylistPosition.Items.Count)
+                comboBoxPlaylistPosition.SelectedIndex = selectedIndex;
         }
 
         /// <summary>

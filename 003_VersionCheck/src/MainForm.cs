@@ -147,7 +147,7 @@ namespace VersionCheck
                 Directory.Delete("update", true);
             }
             Process my = new Process();
-            my.StartInfo.FileName = Application.StartupPath + "\\solvarex.exe";
+            my.StartInfo.FileName = Application.StartupPath + Path.DirectorySeparatorChar + "solvarex.exe";
             my.Start();
             Environment.Exit(0);
         }

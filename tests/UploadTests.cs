@@ -1,0 +1,99 @@
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Net;
+using SolvaRex;
+using Xunit;
+
+/// <summary>Upload, status and conversion through TubeMgr, UploadContext and FFMpegMgr, against the stand-in server.</summary>
+public class UploadTests
+{
+    readonly BlockingCollection<TubeMsg> messages = new BlockingCollection<TubeMsg>();
+
+    TubeMgr SignedIn()
+    {
+        var tube = new TubeMgr();
+        tube.notifyCallback = msg => messages.Add(msg);
+        Assert.True(TubeMgr.login("alice", "alice-pass"));
+        return tube;
+    }
+
+    /// <summary>Uploads the file and returns the id that the Finished message carries.</summary>
+    string Upload(TubeMgr tube, string file)
+    {
+        tube.HttpUpload(file, "My trip", "by the sea", "Travel", "", true, false);
+        TubeMsg msg;
+        do Assert.True(messages.TryTake(out msg, 60000)); while (msg.Type == TubeMsg.MsgType.Uploading);
+        Assert.Equal(TubeMsg.MsgType.Finished, msg.Type);
+        return msg.Text;
+    }
+
+    static MoviePanel.Status StatusAfterProcessing(TubeMgr tube, ref string id)
+    {
+        MoviePanel.Status status = MoviePanel.Status.Processing;
+        for (int i = 0; i < 60 && status == MoviePanel.Status.Processing; i++)
+        {
+            System.Threading.Thread.Sleep(500);
+            status = tube.CheckStatus("alice", "alice-pass", ref id);
+        }
+        return status;
+    }
+
+    [Fact]
+    public void A_wrong_password_is_refused()
+    {
+        new TubeMgr();
+        Assert.False(TubeMgr.login("alice", "wrong"));
+        Assert.True(TubeMgr.login("alice", "alice-pass"));
+    }
+
+    [Fact]
+    public void An_uploaded_video_is_processing_then_published_with_its_thumbnails()
+    {
+        TubeMgr tube = SignedIn();
+        string id = Upload(tube, Common.Video("trip.mp4"));
+        string uploadedId = id;
+
+        Assert.Equal(MoviePanel.Status.Success, StatusAfterProcessing(tube, ref id));
+        Assert.Equal(uploadedId, id);
+        using (var web = new WebClient())
+        using (Image thumbnail = Image.FromStream(new MemoryStream(web.DownloadData(ConfigManager.YouTubeThumbnailsURL + id + "/1.jpg"))))
+            Assert.True(thumbnail.Width > 0);
+    }
+
+    [Fact]
+    public void A_file_that_is_no_video_fails_with_a_reason()
+    {
+        TubeMgr tube = SignedIn();
+        string file = Path.Combine(Common.TempDir(), "notes.mp4");
+        File.WriteAllText(file, "not a video");
+        string id = Upload(tube, file);
+        string uploadedId = id;
+
+        Assert.Equal(MoviePanel.Status.Failed, StatusAfterProcessing(tube, ref id));
+        Assert.NotEqual(uploadedId, id);
+        Assert.NotEmpty(id);
+    }
+
+    [Fact]
+    public void Compressing_writes_an_flv_of_the_video_into_the_data_folder()
+    {
+        FFMpegMgr ffmpeg = Common.Converter();
+        var results = new BlockingCollection<FFMpegMsg>();
+        ffmpeg.notifyCallback = msg => { if (msg.Type != FFMpegMsg.MsgType.Converting) results.Add(msg); };
+        var movie = new MovieParams { OriginalFileFullPath = Common.Video("beach.mp4") };
+
+        Assert.True(ffmpeg.prepareMovieForConversion(movie));
+        Assert.Equal(3, ffmpeg.getDuration());
+        ffmpeg.convert();
+
+        FFMpegMsg done;
+        Assert.True(results.TryTake(out done, 30000));
+        Assert.Equal(FFMpegMsg.MsgType.Converted, done.Type);
+        string converted = done.ConvertFile.Replace('\\', '/');
+        Assert.Equal(Path.Combine(Common.AppData, "data"), Path.GetDirectoryName(converted));
+        Assert.StartsWith("beach", Path.GetFileName(converted));
+        Assert.True(new FileInfo(done.ConvertFile).Length > 0);
+    }
+}
