@@ -61,6 +61,7 @@ public class UploaderTests
     [Fact]
     public void Each_status_shows_on_its_panel_and_success_moves_the_video_to_the_uploaded_list()
     {
+        ConfigManager.MainUsername = "";
         var quickForm = new QuickForm();
         quickForm.addMoviePanel("/videos/sea.mp4", false);
         quickForm.addMoviePanel("/videos/sea.mp4", false);

@@ -11,8 +11,16 @@ namespace SolvaRex
         private System.ComponentModel.IContainer components = null;
         private InboxPanel inboxPanel;
 
+        /// <summary>
+        /// InboxPanel closes the dialog by disposing it: the dialog's result is set first so that
+        /// ShowDialog returns.
+        /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing && Modal)
+            {
+                DialogResult = DialogResult.OK;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
