@@ -9,11 +9,6 @@ using Xunit;
 /// <summary>A video opened through the file association: its default player and the Auto Upload Assistant.</summary>
 public class AssistantTests
 {
-    static Control Child(Control parent, string name)
-    {
-        return parent.Controls.Find(name, true)[0];
-    }
-
     [Fact]
     public void An_opened_video_plays_in_its_player_and_the_assistant_keeps_it_for_the_uploader()
     {
@@ -40,7 +35,7 @@ public class AssistantTests
         assistant.notifyQuickAddMovieCallbak = manager.addMovie;
         assistant.notifyAddMovieCallbak = manager.wmpAddMovieDetailedForm;
         assistant.notifyGetMovieLengthCallbak = ffmpeg.getDuration;
-        Control panels = Child(quickForm, "panelUploading");
+        Control panels = Common.Child(quickForm, "panelUploading");
         ConfigManager.AutoOpenSolvaRex = false;
         try
         {
@@ -57,13 +52,13 @@ public class AssistantTests
             {
                 var form = forms.OfType<AUAForm>().FirstOrDefault();
                 if (form == null) return false;
-                var list = (ListView)Child(form, "listViewMovies");
+                var list = (ListView)Common.Child(form, "listViewMovies");
                 Assert.Equal(new[] { "opened.mp4", "second.mp4" }, list.Items.Cast<ListViewItem>().Select(item => item.Text));
                 Assert.Equal("00:00:03", list.Items[1].SubItems[1].Text);
                 list.Items[0].Selected = true;
-                ((Button)Child(form, "buttonRemove")).PerformClick();
+                ((Button)Common.Child(form, "buttonRemove")).PerformClick();
                 list.Items[0].Selected = true;
-                ((Button)Child(form, "buttonUpload")).PerformClick();
+                ((Button)Common.Child(form, "buttonUpload")).PerformClick();
                 return true;
             });
             Assert.Equal(0, assistant.Count);
@@ -73,8 +68,8 @@ public class AssistantTests
             {
                 var form = forms.OfType<AUAForm>().FirstOrDefault();
                 if (form == null) return false;
-                Assert.False(Child(form, "listViewMovies").Visible);
-                ((CheckBox)Child(form, "checkBoxAutoSend")).Checked = true;
+                Assert.False(Common.Child(form, "listViewMovies").Visible);
+                ((CheckBox)Common.Child(form, "checkBoxAutoSend")).Checked = true;
                 form.Close();
                 return true;
             });

@@ -65,6 +65,12 @@ static class Common
         return ffmpeg;
     }
 
+    /// <summary>The control of that name inside a form or control.</summary>
+    public static Control Child(Control parent, string name)
+    {
+        return parent.Controls.Find(name, true)[0];
+    }
+
     public static object Get(object target, string field)
     {
         return target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);

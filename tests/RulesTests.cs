@@ -56,7 +56,7 @@ public class RulesTests
 
         Common.Call(manager, "VideoUploadQuotaCalc", "carol");
         Assert.True(queue.IsEmpty);
-        Assert.Contains("carol", quickForm.Controls.Find("labelQuota", true)[0].Text);
+        Assert.Contains("carol", Common.Child(quickForm, "labelQuota").Text);
         Assert.StartsWith("carol 100 ", FileEncryptor.Read("100Quotalimit.dat")[0]);
     }
 

@@ -16,11 +16,6 @@ public class SharingTests
 {
     const string Api = "https://gdata.youtube.com/feeds/api/users/";
 
-    static Control Child(Control parent, string name)
-    {
-        return parent.Controls.Find(name, true)[0];
-    }
-
     /// <summary>Signs the main user in, as LoginForm does, with no contacts left from before.</summary>
     static TubeMgr SignIn(string user)
     {
@@ -94,10 +89,10 @@ public class SharingTests
 
         var form = new InboxForm(id, null, "Share me");
         InboxPanel panel = form.Controls.OfType<InboxPanel>().Single();
-        Assert.Equal(new[] { "alice" }, Child(panel, "panelContacts").Controls.OfType<CheckBox>().Select(c => c.Text));
-        ((CheckBox)Child(panel, "checkBoxSelectAll")).Checked = true;
+        Assert.Equal(new[] { "alice" }, Common.Child(panel, "panelContacts").Controls.OfType<CheckBox>().Select(c => c.Text));
+        ((CheckBox)Common.Child(panel, "checkBoxSelectAll")).Checked = true;
         Common.Call(panel, "checkBoxSelectAll_MouseClick", panel, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
-        Child(panel, "richTextBoxMessage").Text = note;
+        Common.Child(panel, "richTextBoxMessage").Text = note;
         Common.Call(panel, "linkLabelSend_LinkClicked", panel, new LinkLabelLinkClickedEventArgs(null));
 
         Assert.True(form.IsDisposed);
@@ -108,20 +103,20 @@ public class SharingTests
     public void A_tweet_goes_through_a_twitter_contact_and_a_refusal_is_shown()
     {
         SignIn("alice");
-        Assert.Contains("add one in the Contacts view", Child(new TwitterPanel("vid1", false), "labelStatus").Text);
+        Assert.Contains("add one in the Contacts view", Common.Child(new TwitterPanel("vid1", false), "labelStatus").Text);
         Assert.Equal("Twitter True", Add(new Contact("alicetweets", Contact.Types.Twitter, false, "1001-alicetoken?alice-token-secret")));
 
         string tweet = "Tweet " + Guid.NewGuid();
         for (int i = 0; i < 2; i++)
         {
             var twitter = new TwitterPanel("PL1", true);
-            Assert.Equal("My new YouTube playlist: PL1 via @SolvaRex", Child(twitter, "textBoxMessage").Text);
-            Child(twitter, "textBoxMessage").Text = tweet;
+            Assert.Equal("My new YouTube playlist: PL1 via @SolvaRex", Common.Child(twitter, "textBoxMessage").Text);
+            Common.Child(twitter, "textBoxMessage").Text = tweet;
             Common.Call(twitter, "buttonTweet_Click", twitter, EventArgs.Empty);
             if (i == 0)
                 Assert.True(twitter.IsDisposed);
             else
-                Assert.Equal("Twitter refused the tweet: Status is a duplicate.", Child(twitter, "labelStatus").Text);
+                Assert.Equal("Twitter refused the tweet: Status is a duplicate.", Common.Child(twitter, "labelStatus").Text);
         }
     }
 
@@ -164,10 +159,10 @@ public class SharingTests
         Assert.Equal(new[] { 0, 2, 1 }, videos.Select(v => v.PlaylistPosition));
 
         string title = "Trip " + Guid.NewGuid();
-        Child(quickForm, "textBoxPlaylistTitle").Text = title;
+        Common.Child(quickForm, "textBoxPlaylistTitle").Text = title;
         Common.Call(quickForm, "buttonCreatePlaylist_Click", quickForm, EventArgs.Empty);
-        Assert.True(Common.Eventually(() => Child(quickForm, "panelUploaded").Controls.OfType<YouTubeMoviePanel>().Any(p => p.IsPlaylist), 120));
-        YouTubeMoviePanel playlist = Child(quickForm, "panelUploaded").Controls.OfType<YouTubeMoviePanel>().Single(p => p.IsPlaylist);
+        Assert.True(Common.Eventually(() => Common.Child(quickForm, "panelUploaded").Controls.OfType<YouTubeMoviePanel>().Any(p => p.IsPlaylist), 120));
+        YouTubeMoviePanel playlist = Common.Child(quickForm, "panelUploaded").Controls.OfType<YouTubeMoviePanel>().Single(p => p.IsPlaylist);
         Assert.Equal(videos[2].vidID, playlist.vidID);
 
         var answers = new BlockingCollection<string>();

@@ -12,11 +12,6 @@ using Xunit;
 /// <summary>The uploader's window and drop box as UploadQueueMgr and the upload threads drive them.</summary>
 public class UploaderTests
 {
-    static Control Child(Control parent, string name)
-    {
-        return parent.Controls.Find(name, true)[0];
-    }
-
     [Fact]
     public void Only_new_videos_of_the_allowed_types_are_listed_and_long_ones_only_when_allowed()
     {
@@ -33,11 +28,11 @@ public class UploaderTests
         {
             foreach (string file in new[] { clip, clip, notes, longClip })
                 manager.addMovie(file);
-            Assert.Equal(new[] { clip }, Child(quickForm, "panelUploading").Controls.OfType<MoviePanel>().Select(p => p.fullPath));
+            Assert.Equal(new[] { clip }, Common.Child(quickForm, "panelUploading").Controls.OfType<MoviePanel>().Select(p => p.fullPath));
 
             ConfigManager.AllowLongVideos = true;
             manager.addMovie(longClip);
-            Assert.True(Child(quickForm, "panelUploading").Controls.OfType<MoviePanel>().Single(p => p.fullPath == longClip).split);
+            Assert.True(Common.Child(quickForm, "panelUploading").Controls.OfType<MoviePanel>().Single(p => p.fullPath == longClip).split);
         }
         finally
         {
@@ -65,7 +60,7 @@ public class UploaderTests
         var quickForm = new QuickForm();
         quickForm.addMoviePanel("/videos/sea.mp4", false);
         quickForm.addMoviePanel("/videos/sea.mp4", false);
-        MoviePanel panel = Child(quickForm, "panelUploading").Controls.OfType<MoviePanel>().Single();
+        MoviePanel panel = Common.Child(quickForm, "panelUploading").Controls.OfType<MoviePanel>().Single();
 
         quickForm.getPercentageFromMgr("/videos/sea.mp4", "42", MoviePanel.Status.Uploading);
         Assert.Equal("Uploading... 42%", panel.labelMsgToUser.Text);
@@ -73,8 +68,8 @@ public class UploaderTests
         Assert.Equal("Failed: The remote server returned an error: (401) Unauthorized.", panel.labelMsgToUser.Text);
 
         quickForm.getPercentageFromMgr("/videos/sea.mp4", "vid42", MoviePanel.Status.Success);
-        Assert.Empty(Child(quickForm, "panelUploading").Controls);
-        YouTubeMoviePanel uploaded = Child(quickForm, "panelUploaded").Controls.OfType<YouTubeMoviePanel>().Single();
+        Assert.Empty(Common.Child(quickForm, "panelUploading").Controls);
+        YouTubeMoviePanel uploaded = Common.Child(quickForm, "panelUploaded").Controls.OfType<YouTubeMoviePanel>().Single();
         Assert.Equal(new[] { "vid42", "sea" }, new[] { uploaded.vidID, uploaded.labelYouTubeLink.Text });
         Assert.Contains(FileEncryptor.Read(CrashManager.FileName), line => line.StartsWith("vid42|sea|"));
         CrashManager.RemoveYouTubeMovie(uploaded);
