@@ -23,6 +23,7 @@ public class SignInTests
             Assert.Equal("alice", form.Controls["textBoxUsername"].Text);
             form.Controls["textBoxPassword"].Text = refused == null ? "wrong" : "alice-pass";
             ((CheckBox)form.Controls["checkBoxRemember"]).Checked = true;
+            ((CheckBox)form.Controls["checkBoxSubscribe"]).Checked = true;
             ((Button)form.Controls["buttonSignIn"]).PerformClick();
             if (refused != null) return true;
             refused = form.Controls["labelMessage"].Text;
@@ -31,5 +32,6 @@ public class SignInTests
         Assert.Equal("Wrong user name or password. Please try again.", refused);
         Assert.Equal(new[] { "alice", "alice-pass" }, new[] { ConfigManager.MainUsername, ConfigManager.MainPassword });
         Assert.Equal(new[] { "alice", "alice-pass" }, FileEncryptor.Read("login.dat"));
+        Assert.False(TubeMgr.SubscribeToSolvaRex("alice", "alice-pass"));
     }
 }

@@ -54,13 +54,19 @@ public class UploaderTests
     }
 
     [Fact]
-    public void Each_status_shows_on_its_panel_and_success_moves_the_video_to_the_uploaded_list()
+    public void Remove_drops_a_video_and_each_status_shows_on_its_panel_until_success_moves_it_to_the_uploaded_list()
     {
         ConfigManager.MainUsername = "";
         var quickForm = new QuickForm();
+        var removed = new List<string>();
+        quickForm.notifyFileToRemoveCallback = moviePanel => removed.Add(moviePanel.fullPath);
+        quickForm.addMoviePanel("/videos/lake.mp4", false);
+        MoviePanel lake = Common.Child(quickForm, "panelUploading").Controls.OfType<MoviePanel>().Single();
+        lake.notifyRemoveCallback(lake);
         quickForm.addMoviePanel("/videos/sea.mp4", false);
         quickForm.addMoviePanel("/videos/sea.mp4", false);
         MoviePanel panel = Common.Child(quickForm, "panelUploading").Controls.OfType<MoviePanel>().Single();
+        Assert.Equal(new[] { "/videos/lake.mp4" }, removed);
 
         quickForm.getPercentageFromMgr("/videos/sea.mp4", "42", MoviePanel.Status.Uploading);
         Assert.Equal("Uploading... 42%", panel.labelMsgToUser.Text);
