@@ -358,6 +358,18 @@ def owner(me, user):
         raise Reply(401 if me is None else 403, "User authentication required." if me is None else "Not the owner")
 
 
+def add_known_user(h, names, what):
+    """Adds the known user that the posted entry names to the list (contacts, subscriptions)."""
+    name = text(parse(h.body()), Y + "username").lower()
+    if name not in YOUTUBE:
+        raise Reply(404, "User not found")
+    if name in names:
+        raise Reply(400, what + " already exists")
+    names.append(name)
+    save()
+    return name
+
+
 def user_feeds(h, me, user, kind, item):
     do = (h.command, kind, bool(item))
     if do == ("GET", "uploads", False):
@@ -392,13 +404,7 @@ def user_feeds(h, me, user, kind, item):
         if do == ("GET", "contacts", False):
             feed(h, [contact_xml(user, c) for c in contacts], post=API + "users/%s/contacts" % user)
         elif do == ("POST", "contacts", False):
-            name = text(parse(h.body()), Y + "username").lower()
-            if name not in YOUTUBE:
-                raise Reply(404, "User not found")
-            if name in contacts:
-                raise Reply(400, "Contact already exists")
-            contacts.append(name)
-            save()
+            name = add_known_user(h, contacts, "Contact")
             created(h, API + "users/%s/contacts/%s" % (user, name), contact_xml(user, name))
         elif h.command == "DELETE" and item in contacts:
             contacts.remove(item)
@@ -435,13 +441,7 @@ def user_feeds(h, me, user, kind, item):
                            'subscriptiontypes.cat" term="channel"/><yt:username>%s</yt:username></entry>') % (API, c, c)
         if h.command == "GET":
             return feed(h, [entry(c) for c in subs], post=API + "users/%s/subscriptions" % user)
-        channel = text(parse(h.body()), Y + "username").lower()
-        if channel not in YOUTUBE:
-            raise Reply(404, "User not found")
-        if channel in subs:
-            raise Reply(400, "Subscription already exists")
-        subs.append(channel)
-        save()
+        channel = add_known_user(h, subs, "Subscription")
         created(h, API + "users/%s/subscriptions/%s" % (user, channel), entry(channel))
     else:
         raise Reply(404, "not found")
