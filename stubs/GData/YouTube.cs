@@ -45,10 +45,10 @@ namespace Google.GData.YouTube
         public void SetAuthenticationToken(string token) => this.token = token;
 
         /// <summary>Posts the credentials to the sign-in service and keeps the token it answers;
-        /// null, and no request, when no credentials are set.</summary>
+        /// null, and no request, when no credentials are set (empty ones are asked like any others).</summary>
         public string QueryAuthenticationToken()
         {
-            if (string.IsNullOrEmpty(user)) return null;
+            if (user == null) return null;
             HttpWebRequest r = Open("POST", "https://www.google.com/accounts/ClientLogin", false);
             r.ContentType = "application/x-www-form-urlencoded";
             Write(r, Encoding.UTF8.GetBytes("accountType=HOSTED_OR_GOOGLE&service=youtube&source=" + Uri.EscapeDataString(app ?? "") +
