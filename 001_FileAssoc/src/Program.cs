@@ -20,7 +20,8 @@ namespace FileAssoc
         {
             for (int i = 0; i < args.Length; ++i)
                 DebugPrinter.write("args[" + Convert.ToString(i) + "] = " + args[i]);
-            // With no settings file or no arguments the program exits without doing anything.
+            // With no settings file, no arguments or an unknown mode the program exits without doing
+            // anything.
             if (File.Exists(IniFile))
             {
                 if (args.Length != 0)
@@ -34,8 +35,6 @@ namespace FileAssoc
                         {
                             string filetoexec = "";
                             string parameters = "";
-                            // An unknown mode leaves filetoexec empty, so Start is still called
-                            // with no file name.
                             switch (args[0])
                             {
                                 case "add":
@@ -49,7 +48,7 @@ namespace FileAssoc
                                     parameters = "uninstall";
                                     break;
                                 default:
-                                    break;
+                                    return;
                             }
 
                             Process proc = new Process();
@@ -111,6 +110,7 @@ namespace FileAssoc
                         break;
                 }
             }
+            sr.Close();
             // A value like "*.mp3;*.avi" becomes the entries ".mp3" and ".avi"; with no such line
             // the result is one empty entry.
             supported_ext = supported_ext.Replace("*", "");
