@@ -21,7 +21,44 @@ public class VersionCheckTests : IDisposable
     public void Dispose()
     {
         Environment.CurrentDirectory = oldDir;
-        WebRequest.DefaultWebProxy = null;
+        fakeServerPort = 0;
+    }
+
+    /// <summary>While set, requests to the update server go to the plain-HTTP server on this port instead.</summary>
+    static int fakeServerPort;
+
+    class ToFakeServer : IWebRequestCreate
+    {
+        public WebRequest Create(Uri uri)
+        {
+            return WebRequest.CreateDefault(fakeServerPort == 0 ? uri : new Uri("http://127.0.0.1:" + fakeServerPort + uri.PathAndQuery));
+        }
+    }
+
+    /// <summary>An update server that answers VersionUpdate.txt with the manifest and anything else with 404.</summary>
+    static void FakeUpdateServer(string manifest)
+    {
+        var server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        new Thread(() =>
+        {
+            while (true)
+            {
+                using (var client = server.AcceptTcpClient())
+                {
+                    var reader = new StreamReader(client.GetStream());
+                    string request = reader.ReadLine();
+                    while (reader.ReadLine() != "") { }
+                    string answer = request.Contains("/update/VersionUpdate.txt")
+                        ? "HTTP/1.0 200 OK\r\nContent-Length: " + manifest.Length + "\r\n\r\n" + manifest
+                        : "HTTP/1.0 404 Not Found\r\nContent-Length: 0\r\n\r\n";
+                    byte[] bytes = Encoding.ASCII.GetBytes(answer);
+                    client.GetStream().Write(bytes, 0, bytes.Length);
+                }
+            }
+        }) { IsBackground = true }.Start();
+        WebRequest.RegisterPrefix("https://www.updates.example/", new ToFakeServer());
+        fakeServerPort = ((IPEndPoint)server.LocalEndpoint).Port;
     }
 
     /// <summary>Opens VersionCheck's window, presses Start and returns the message it ends with.</summary>
@@ -91,34 +128,25 @@ public class VersionCheckTests : IDisposable
         Assert.False(Directory.Exists("update"));
     }
 
-    [Fact]
-    public void A_listed_file_missing_on_the_server_fails_the_update()
+    [Theory]
+    [InlineData("update Tool.exe\nrun Tool.exe\n")]
+    [InlineData("update Tool.exe\n")]
+    public void A_listed_file_missing_on_the_server_fails_the_update(string listed)
     {
-        // An update server that lists a program it does not have, reached as the proxy.
-        var server = new TcpListener(IPAddress.Loopback, 0);
-        server.Start();
-        new Thread(() =>
-        {
-            while (true)
-            {
-                using (var client = server.AcceptTcpClient())
-                {
-                    var reader = new StreamReader(client.GetStream());
-                    string request = reader.ReadLine();
-                    while (reader.ReadLine() != "") { }
-                    string body = "VersionIndex 3\nVersion 1.2\nupdate Tool.exe\nrun Tool.exe\n";
-                    string answer = request.Contains("/update/VersionUpdate.txt")
-                        ? "HTTP/1.0 200 OK\r\nContent-Length: " + body.Length + "\r\n\r\n" + body
-                        : "HTTP/1.0 404 Not Found\r\nContent-Length: 0\r\n\r\n";
-                    byte[] bytes = Encoding.ASCII.GetBytes(answer);
-                    client.GetStream().Write(bytes, 0, bytes.Length);
-                }
-            }
-        }) { IsBackground = true }.Start();
-        WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", ((IPEndPoint)server.LocalEndpoint).Port);
+        FakeUpdateServer("VersionIndex 3\nVersion 1.2\n" + listed);
         string ini = Common.Settings("VersionIndex 1", "Version 1.0");
 
         Assert.Equal("Updating failed... Please try again.", StartUpdate());
         Assert.Equal(new[] { "VersionIndex 1", "Version 1.0" }, File.ReadAllLines(ini));
+    }
+
+    [Fact]
+    public void A_program_to_run_gets_all_its_arguments()
+    {
+        FakeUpdateServer("VersionIndex 3\nVersion 1.2\nrun touch one.txt two.txt\n");
+        Common.Settings("VersionIndex 1", "Version 1.0");
+
+        Assert.Equal("Update was finished successfully.", StartUpdate());
+        Assert.True(File.Exists("one.txt") && File.Exists("two.txt"));
     }
 }

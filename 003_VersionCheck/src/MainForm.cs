@@ -155,9 +155,10 @@ namespace VersionCheck
         private void buttonStart_Click(object sender, EventArgs e)
         {
             Process[] pname = Process.GetProcessesByName("solvarex");
-            if (pname.Length > 0)
+            for (int i = 0; i < pname.Length; i++)
             {
-                pname[0].Kill();
+                pname[i].Kill();
+                pname[i].WaitForExit();
             }
             buttonClose.Visible = false;
             buttonStart.Visible = false;

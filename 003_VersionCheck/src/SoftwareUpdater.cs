@@ -24,6 +24,7 @@ namespace VersionCheck
 
         private object ThreadLocker = new object();
         private int timeout=0;
+        private Exception downloadError = null;
 
         public SoftwareUpdater(MainForm form)
         {
@@ -60,8 +61,10 @@ namespace VersionCheck
                     {
                         timeout = -1;
                         string file = UpdateFiles[i] as string;
-                        GetFile("http://www.updates.example/update/" + file, file);
+                        GetFile("https://www.updates.example/update/" + file, file);
                         Monitor.Wait(ThreadLocker, timeout);
+                        if (downloadError != null)
+                            throw downloadError;
                     }
                 }
                 string[] files = Directory.GetFiles("update");
@@ -76,7 +79,7 @@ namespace VersionCheck
                     string args = "";
                     if (ExecuteFiles[i].ToString().Contains(" "))
                     {
-                        string[] filePath = ExecuteFiles[i].ToString().Split(' ');
+                        string[] filePath = ExecuteFiles[i].ToString().Split(new char[] { ' ' }, 2);
                         fileName = filePath[0];
                         args = filePath[1];
                     }
@@ -90,9 +93,9 @@ namespace VersionCheck
                     exe.Start();
                     exe.WaitForExit();
                 }
-                Replace(iniFile, "VersionIndex " + CurrentIndex, "VersionIndex " + LatestIndex);
-                Replace(iniFile, "Version " + CurrentVersion, "Version " + LatestVersion);
-                UpdateDone();
+                if (Replace(iniFile, "VersionIndex " + CurrentIndex, "VersionIndex " + LatestIndex) &&
+                    Replace(iniFile, "Version " + CurrentVersion, "Version " + LatestVersion))
+                    UpdateDone();
             }
             catch (Exception ex)
             {
@@ -129,9 +132,10 @@ namespace VersionCheck
 
         private void CheckCurrentVersion()
         {
+            FileStream fs = null;
             try
             {
-                FileStream fs = File.Open(iniFile, FileMode.Open);
+                fs = File.Open(iniFile, FileMode.Open);
                 StreamReader reader = new StreamReader(fs);
                 while (reader.Peek() >= 0)
                 {
@@ -153,6 +157,7 @@ namespace VersionCheck
             catch (Exception ex)
             {
                 string err = ex.Message;
+                if (fs != null) fs.Close();
                 UpdateError();
             }
         }
@@ -160,11 +165,12 @@ namespace VersionCheck
         private void CheckLatestVersion()
         {
             WebClient client = new WebClient();
-            client.DownloadFile("http://www.updates.example/update/VersionUpdate.txt", "update\\VersionUpdate.txt");
+            client.DownloadFile("https://www.updates.example/update/VersionUpdate.txt", "update\\VersionUpdate.txt");
 
+            FileStream fs = null;
             try
             {
-                FileStream fs = File.Open("update\\VersionUpdate.txt", FileMode.Open);
+                fs = File.Open("update\\VersionUpdate.txt", FileMode.Open);
                 StreamReader reader = new StreamReader(fs);
                 while (reader.Peek() >= 0)
                 {
@@ -194,6 +200,7 @@ namespace VersionCheck
             catch (Exception ex)
             {
                 string err = ex.Message;
+                if (fs != null) fs.Close();
                 UpdateError();
             }
         }
@@ -205,7 +212,7 @@ namespace VersionCheck
 
             webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(DownloadProgressCallback);
             webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(DownloadFileCallBack2);
-            webClient.DownloadFileAsync(uri, ".\\update\\" + PassedFilename);
+            webClient.DownloadFileAsync(uri, ".\\update\\" + Path.GetFileName(PassedFilename.Replace('\\', Path.DirectorySeparatorChar)));
             SetText(PassedFilename);
         }
 
@@ -298,6 +305,7 @@ namespace VersionCheck
             {
                 lock (ThreadLocker)
                 {
+                    downloadError = e.Error;
                     timeout = 0;
                     Monitor.PulseAll(ThreadLocker);
                 }
