@@ -16,7 +16,11 @@ public class VersionCheckTests : IDisposable
     readonly string oldDir = Environment.CurrentDirectory;
     readonly string dir = Common.TempDir();
 
-    public VersionCheckTests() { Environment.CurrentDirectory = dir; }
+    public VersionCheckTests()
+    {
+        Environment.CurrentDirectory = dir;
+        WebRequest.RegisterPrefix("https://www.updates.example/", new ToFakeServer());
+    }
 
     public void Dispose()
     {
@@ -57,7 +61,6 @@ public class VersionCheckTests : IDisposable
                 }
             }
         }) { IsBackground = true }.Start();
-        WebRequest.RegisterPrefix("https://www.updates.example/", new ToFakeServer());
         fakeServerPort = ((IPEndPoint)server.LocalEndpoint).Port;
     }
 
@@ -97,6 +100,19 @@ public class VersionCheckTests : IDisposable
         Common.OnUiThread(() => new VersionCheck.MainForm(), forms => shown |= forms.Count > 0, 30);
         Assert.False(shown);
         Assert.False(Directory.Exists("update"));
+    }
+
+    [Fact]
+    public void An_unreachable_update_server_shows_no_window()
+    {
+        var closed = new TcpListener(IPAddress.Loopback, 0);
+        closed.Start();
+        fakeServerPort = ((IPEndPoint)closed.LocalEndpoint).Port;
+        closed.Stop();
+        Common.Settings("VersionIndex 1", "Version 1.0");
+        bool shown = false;
+        Common.OnUiThread(() => new VersionCheck.MainForm(), forms => shown |= forms.Count > 0, 30);
+        Assert.False(shown);
     }
 
     [Fact]

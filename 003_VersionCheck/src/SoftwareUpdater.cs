@@ -165,11 +165,10 @@ namespace VersionCheck
         private void CheckLatestVersion()
         {
             WebClient client = new WebClient();
-            client.DownloadFile("https://www.updates.example/update/VersionUpdate.txt", "update\\VersionUpdate.txt");
-
             FileStream fs = null;
             try
             {
+                client.DownloadFile("https://www.updates.example/update/VersionUpdate.txt", "update\\VersionUpdate.txt");
                 fs = File.Open("update\\VersionUpdate.txt", FileMode.Open);
                 StreamReader reader = new StreamReader(fs);
                 while (reader.Peek() >= 0)
