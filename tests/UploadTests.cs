@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Net;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using SolvaRex;
 using Xunit;
 
@@ -60,6 +63,28 @@ public class UploadTests
         using (var web = new WebClient())
         using (Image thumbnail = Image.FromStream(new MemoryStream(web.DownloadData(ConfigManager.YouTubeThumbnailsURL + id + "/1.jpg"))))
             Assert.True(thumbnail.Width > 0);
+
+        // Its panel, shown in a window, gets the first thumbnail on the window's thread.
+        var form = new Form();
+        int windowThread = 0, shownOn = 0;
+        Common.OnUiThread(() => form.ShowDialog(), forms =>
+        {
+            if (windowThread == 0)
+            {
+                windowThread = Thread.CurrentThread.ManagedThreadId;
+                // Held so the thumbnails thread starts on the panel only once it is in the window.
+                lock (typeof(YouTubeMoviePanel).GetField("ThumbnailsThreadLocker", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
+                {
+                    var panel = new YouTubeMoviePanel("My tripCRASH_MANAGER_PATCH", id);
+                    Common.Child(panel, "buttonThumbnails").BackgroundImageChanged += (s, e) => shownOn = Thread.CurrentThread.ManagedThreadId;
+                    form.Controls.Add(panel);
+                }
+            }
+            if (shownOn != 0)
+                form.Close();
+            return shownOn != 0;
+        });
+        Assert.Equal(windowThread, shownOn);
     }
 
     [Fact]

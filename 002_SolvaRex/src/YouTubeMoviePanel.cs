@@ -218,22 +218,23 @@ namespace SolvaRex
         
         /// <summary>
         /// Runs for the life of the process on one static thread shared by every panel, so
-        /// thumbnail fetches happen one panel at a time in queue order. The starting wait of 0
-        /// lets the first pass find the panel that started the thread, whose pulse came before the
-        /// thread waited. A wait of -1 blocks until a constructor pulses the lock; once a job has
-        /// run, the wait drops to 400 ms so queued and retried panels are drained without a new
-        /// pulse.
+        /// thumbnail fetches happen one panel at a time in queue order. A wait of -1 blocks until a
+        /// constructor pulses the lock, and is taken only while the queue is empty: a panel queued
+        /// before the thread waited (the first one, or one queued between passes) pulsed no one.
+        /// Once a job has run, the wait drops to 400 ms so queued and retried panels are drained
+        /// without a new pulse.
         /// </summary>
         private static void Thread_GetThumbnails()
         {
-            int WaiterTimer = 0; // In milliseconds
+            int WaiterTimer = -1; // In milliseconds
             while (true)
             {
                 lock (ThumbnailsThreadLocker)
                 {
                     // The fetch below runs while the lock is held, so a constructor trying to
                     // enqueue waits until the current panel's downloads finish.
-                    Monitor.Wait(ThumbnailsThreadLocker, WaiterTimer);
+                    if (WaiterTimer != -1 || ThumbnailsJobQueue.Count == 0)
+                        Monitor.Wait(ThumbnailsThreadLocker, WaiterTimer);
                     if (ThumbnailsJobQueue.Count > 0)
                     {
                         WaiterTimer = 400;
@@ -284,7 +285,21 @@ namespace SolvaRex
                     thumbnails[i] = thumbnail;
             }
 
-            buttonThumbnails.BackgroundImage = thumbnails[currentThumbnail];
+            // This runs on the thumbnails thread, which holds the queue's lock that the UI thread
+            // may be waiting for, so the image goes to the panel's own thread without waiting. A
+            // panel removed meanwhile has lost its handle, and needs no image.
+            if (buttonThumbnails.InvokeRequired)
+            {
+                try
+                {
+                    buttonThumbnails.BeginInvoke(new MethodInvoker(delegate { buttonThumbnails.BackgroundImage = thumbnails[currentThumbnail]; }));
+                }
+                catch (InvalidOperationException)
+                {
+                }
+            }
+            else
+                buttonThumbnails.BackgroundImage = thumbnails[currentThumbnail];
             return true;
         }
 
@@ -318,8 +333,9 @@ namespace SolvaRex
         
         /// <summary>
         /// Static worker that posts each new panel to every auto-send contact. The starting wait of
-        /// 0 lets the first pass check the queue at once. Network calls run outside the lock, so
-        /// constructors can enqueue while a post is in progress.
+        /// 0 lets the first pass check the queue at once; the endless wait is taken only while the
+        /// queue is empty, since a panel queued between passes pulsed no one. Network calls run
+        /// outside the lock, so constructors can enqueue while a post is in progress.
         /// </summary>
         private static void Thread_AutoSend()
         {
@@ -329,7 +345,8 @@ namespace SolvaRex
                 YouTubeMoviePanel TubePanel = null;
                 lock (AutoSendThreadLocker)
                 {
-                    Monitor.Wait(AutoSendThreadLocker, WaiterTimer);
+                    if (WaiterTimer != -1 || AutoSendJobQueue.Count == 0)
+                        Monitor.Wait(AutoSendThreadLocker, WaiterTimer);
                     if (AutoSendJobQueue.Count > 0)
                     {
                         TubePanel = AutoSendJobQueue[0] as YouTubeMoviePanel;
@@ -521,8 +538,10 @@ namespace SolvaRex
                 using (MemoryStream oImageStream = new MemoryStream(oBytes, 0, oBytes.Length))
                 {
                     oImageStream.Write(oBytes, 0, oBytes.Length);
-                    // Return image
-                    currentPreview = Image.FromStream(oImageStream, true);
+                    oImageStream.Position = 0;
+                    // Return a copy of the image, which needs its stream no more
+                    using (Image image = Image.FromStream(oImageStream, true))
+                        currentPreview = new Bitmap(image);
                     oImageStream.Close(); // Close image stream // Used using
                 } // Close using - This will dispose ImageStream object
             }
