@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -144,6 +145,7 @@ public class SharingTests
     public void A_playlist_is_made_of_the_checked_videos_in_their_order_and_takes_at_most_200()
     {
         TubeMgr tube = SignIn("alice");
+        YouTubeMoviePanel.PlaylistCounter = 0; // no panel yet, as at a start
         var quickForm = new QuickForm();
         var videos = new YouTubeMoviePanel[3];
         for (int i = 0; i < 3; i++)
@@ -164,6 +166,12 @@ public class SharingTests
         Assert.True(Common.Eventually(() => Common.Child(quickForm, "panelUploaded").Controls.OfType<YouTubeMoviePanel>().Any(p => p.IsPlaylist), 120));
         YouTubeMoviePanel playlist = Common.Child(quickForm, "panelUploaded").Controls.OfType<YouTubeMoviePanel>().Single(p => p.IsPlaylist);
         Assert.Equal(videos[2].vidID, playlist.vidID);
+
+        // A playlist panel offers no delete, and unchecking its box moves no video.
+        Common.Call(playlist, "contextMenuMovieOptions_Opening", playlist, new CancelEventArgs());
+        Assert.False(((ToolStripItem)Common.Get(playlist, "deleteFromYouTubeToolStripMenuItem")).Available);
+        playlist.checkBoxSelectMovie.Checked = false;
+        Assert.Equal(new[] { 0, 2, 1 }, videos.Select(v => v.PlaylistPosition));
 
         var answers = new BlockingCollection<string>();
         string answer;

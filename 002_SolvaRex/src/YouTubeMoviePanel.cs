@@ -569,9 +569,10 @@ namespace SolvaRex
 
         private void contextMenuMovieOptions_Opening(object sender, CancelEventArgs e)
         {
-            // The update item appears only after AddMoviePanel has supplied the details form. The
-            // add item is hidden on playlist panels.
+            // The update and delete items appear only after AddMoviePanel has supplied the details
+            // form, which holds the account they use. The add item is hidden on playlist panels.
             updateVideoDetailsToolStripMenuItem.Visible = (!(movieDetailedForm == null));
+            deleteFromYouTubeToolStripMenuItem.Visible = (!(movieDetailedForm == null));
             addMovieToPlaylistToolStripMenuItem.Visible = (!labelPlaylist.Visible);
 
             // Whether "Add video to playlist" is enabled depends on the asynchronous playlist
@@ -699,12 +700,14 @@ namespace SolvaRex
         {
             if (checkBoxSelectMovie.Checked)
             {
-                PlaylistCounter++;
+                if (!IsPlaylist)
+                    PlaylistCounter++;
                 PlaylistPosition = 0;
             }
             else
             {
-                PlaylistCounter--;
+                if (!IsPlaylist)
+                    PlaylistCounter--;
                 notifyRemoveFromPlaylistCallback(this);
                 comboBoxPlaylistPosition.Items.Clear();
                 labelPlaylistPosition.Visible = comboBoxPlaylistPosition.Visible = false;
