@@ -184,7 +184,8 @@ namespace SolvaRex {
         /// </summary>
         private void contact_MouseMove(object sender, MouseEventArgs e) {
             CheckBox c = sender as CheckBox;
-            c.Font = new Font(c.Font, FontStyle.Bold);
+            if (!c.Font.Bold)
+                c.Font = new Font(c.Font, FontStyle.Bold);
         }
 
         private void contact_MouseLeave(object sender, EventArgs e) {

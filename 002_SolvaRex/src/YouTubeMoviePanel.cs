@@ -470,7 +470,8 @@ namespace SolvaRex
         /// </summary>
         private void linkRemove_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            PlaylistCounter--;
+            if (checkBoxSelectMovie.Checked && !IsPlaylist)
+                PlaylistCounter--;
             notifyRemoveFromPlaylistCallback(this);
             notifyPanelToRemoveCallbak(this);
         }
@@ -732,9 +733,9 @@ namespace SolvaRex
             {
                 url = ConfigManager.YouTubeURL + vidID;
             }
-            // Spaces become '+' so the title stays one query value; other characters are passed as
-            // they are.
-            string title = labelYouTubeLink.Text.Replace(" ", "+");
+            // Spaces become '+' and other reserved characters are escaped, so the title stays one
+            // query value.
+            string title = WebUtility.UrlEncode(labelYouTubeLink.Text);
                     
             System.Diagnostics.Process.Start("http://www.addthis.com/bookmark.php?username=" + username + "&url=" + url + "&title=" + title);
         }
