@@ -77,6 +77,28 @@ public class UploadTests
     }
 
     [Fact]
+    public void A_file_over_2_GB_is_sent_in_whole_chunks()
+    {
+        string path = Path.Combine(Common.TempDir(), "film.mp4");
+        using (var file = File.Create(path)) file.SetLength(3L << 30);
+        try
+        {
+            using (var data = File.OpenRead(path))
+            {
+                var cookie = new UploadContext("https://uploads.gdata.youtube.com/feeds/api/users/alice/uploads")
+                    { Header = new byte[10], DataStream = data, Footer = new byte[10], RequestStream = Stream.Null, ChunkSize = 65536 };
+                cookie.UploadChunk();
+                Assert.True(cookie.UploadChunk());
+                Assert.Equal(10 + 65536, cookie.CurrentPosition);
+            }
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
+
+    [Fact]
     public void Compressing_writes_an_flv_of_the_video_into_the_data_folder()
     {
         FFMpegMgr ffmpeg = Common.Converter();

@@ -94,7 +94,7 @@ namespace SolvaRex{
             else if (this.currentPosition < this.header.LongLength + this.dataStream.Length)
             {
                 // we need to add the file data
-                toRead = Math.Min(this.chunkSize, (int)(this.header.LongLength + this.dataStream.Length - this.currentPosition));
+                toRead = (int)Math.Min(this.chunkSize, this.header.LongLength + this.dataStream.Length - this.currentPosition);
 
                 // Read from file
                 byte[] fileBuffer = new byte[toRead];
