@@ -1,5 +1,6 @@
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Net;
@@ -117,5 +118,13 @@ public class UploadTests
         Assert.Equal(Path.Combine(Common.AppData, "data"), Path.GetDirectoryName(converted));
         Assert.StartsWith("beach", Path.GetFileName(converted));
         Assert.True(new FileInfo(done.ConvertFile).Length > 0);
+    }
+
+    [Fact]
+    public void A_video_whose_length_ffmpeg_cannot_tell_is_not_ready_for_compressing()
+    {
+        string live = Path.Combine(Common.TempDir(), "live.mkv");
+        Process.Start(new ProcessStartInfo("sh", "-c \"ffmpeg -loglevel error -f lavfi -i testsrc=size=160x120 -t 3 -live 1 -f matroska - > " + live + "\"") { UseShellExecute = false }).WaitForExit();
+        Assert.False(Common.Converter().prepareMovieForConversion(new MovieParams { OriginalFileFullPath = live }));
     }
 }

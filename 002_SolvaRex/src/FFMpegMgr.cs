@@ -201,6 +201,7 @@ namespace SolvaRex
             {
                 DebugPrinter.write("==================================================");
                 DebugPrinter.write("FFMpegMgr.parseFileParams Error: " + e.Message);
+                return false;
             }
 
             return true;
