@@ -61,6 +61,22 @@ public class RulesTests
     }
 
     [Theory]
+    [InlineData(100)]
+    [InlineData(101)]
+    public void A_restored_account_at_or_over_the_limit_has_its_queued_uploads_locked(int saved)
+    {
+        var manager = new UploadQueueMgr();
+        var queue = new MoviePriorityQueue();
+        Common.Set(manager, "myQuickForm", new QuickForm());
+        Common.Set(manager, "UploadJobQueue", queue);
+        queue.pushToEnd(Movie("dave"));
+
+        // As init restores a saved "dave <saved> <expiry>" line.
+        Common.Call(manager, "VideoUploadQuotaCalc", "dave", saved - 1, 10000000.0);
+        Assert.True(queue.IsEmpty);
+    }
+
+    [Theory]
     [InlineData("sea \"blue sky\" a,b;c.d  holiday", "sea,holiday,\"blue sky\",")]
     [InlineData("\"open quote tag", "\"open quote tag\",")]
     [InlineData("\"\" x abcdefghijabcdefghijabcdefghij", "")]

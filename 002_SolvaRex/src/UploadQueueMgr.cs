@@ -130,9 +130,9 @@ namespace SolvaRex
 				if (ret == null)
 					return true;
 				
-				// The limit is reached only when the count equals VideoUploadQuoatMaxLength
-				// exactly. An account with no entry always passes.
-				bool IsOk = !(ret.Counter == VideoUploadQuoatMaxLength);
+				// The limit is reached once the count is VideoUploadQuoatMaxLength or more. An
+				// account with no entry always passes.
+				bool IsOk = ret.Counter < VideoUploadQuoatMaxLength;
 
 				if (!IsOk)
 					myQuickForm.VideoQuotaNotifier(username, true);
@@ -221,6 +221,7 @@ namespace SolvaRex
 				// Once the counter reaches VideoUploadQuoatMaxLength, the account's jobs are
 				// locked in UploadJobQueue until the timer fires.
 				ret.Counter = ret.Counter + 1 + counter;
+				VideoUploadQuotaUsers[Username] = ret;
 				if (!VideoUploadQuotaNotReached(Username))
 				{
 					myQuickForm.VideoQuotaNotifier(Username, true);
@@ -234,7 +235,6 @@ namespace SolvaRex
 						Monitor.PulseAll(uploadingLocker);
 					}
 				}
-				VideoUploadQuotaUsers[Username] = ret;
 
 
 				// The quota file is rewritten in full on every change, one line per account in the
@@ -376,6 +376,7 @@ namespace SolvaRex
 				new LoginForm(false);
 				
 				CrashManager.notifyFileToUploadCallback = new CrashManager.notifyUploadMgr(addMovie);
+				myQuickForm =	new	QuickForm();
 
 				// Restores the quota windows across restarts. Entries whose expiry is already past
 				// are skipped, so those accounts start with no count. The file only drops them on
@@ -397,7 +398,6 @@ namespace SolvaRex
 					}
 				}
 				
-				myQuickForm =	new	QuickForm();
 				myQuickForm.notifyFileToUploadCallbak = new QuickForm.notifyUploadMgr(ProcessMovieFromQuickForm);
 				myQuickForm.notifyFileToStopCallback = new QuickForm.notifyUploadMgr(StopFileConvert_Upload);
 				myQuickForm.notifyFileToRemoveCallback = new QuickForm.notifyUploadMgr(RemoveMovie);
