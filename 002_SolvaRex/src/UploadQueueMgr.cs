@@ -1115,8 +1115,12 @@ namespace SolvaRex
 							                   CurrentUploadJob.moviePanel.Unlisted);
 				
 				}
-				catch (Exception)
+				catch (Exception e)
 				{
+					TubeMsg com = new TubeMsg();
+					com.Type = TubeMsg.MsgType.Error;
+					com.Text = e.Message;
+					MessagesFromYoutube(com);
 				}
 				finally
 				{
