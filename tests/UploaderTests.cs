@@ -123,6 +123,26 @@ public class UploaderTests
     }
 
     [Fact]
+    public void SolvaRex_starts_when_its_version_checker_cannot_be_started()
+    {
+        Common.Settings("CheckNewVersion True");
+        FileEncryptor.Write("login.dat", new[] { "alice", "alice-pass" });
+        string dir = Common.TempDir();
+        foreach (string file in Directory.GetFiles(Path.Combine(Common.Top, "bin")))
+            if (Path.GetFileName(file) != "VersionCheck.exe")
+                File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
+        var psi = new ProcessStartInfo("mono", "SolvaRex.exe") { UseShellExecute = false, WorkingDirectory = dir };
+        psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+        using (var solvaRex = Process.Start(psi))
+        using (var search = Process.Start("sh", "-c \"timeout 60 xdotool search --sync --name '^SolvaRex$'\""))
+        {
+            search.WaitForExit();
+            solvaRex.Kill();
+            Assert.Equal(0, search.ExitCode);
+        }
+    }
+
+    [Fact]
     public void Exit_from_the_drop_box_saves_the_settings_and_removes_the_recovery_file()
     {
         string ini = Common.Settings("CheckNewVersion False", "Tags party,");

@@ -352,9 +352,17 @@ namespace SolvaRex
 						proc.StartInfo.RedirectStandardError = true;
 					}
 					
-					proc.Start();
+					// A launch that fails or is declined is only logged, and startup goes on.
+					try
+					{
+						proc.Start();
 					
-					proc.WaitForExit();
+						proc.WaitForExit();
+					}
+					catch (Exception e)
+					{
+						DebugPrinter.write("UploadQueueMgr.init VersionCheck error: " + e.Message);
+					}
 				}
 
 				youtubeUploader	= new	TubeMgr();
