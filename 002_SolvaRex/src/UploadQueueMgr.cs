@@ -535,12 +535,13 @@ namespace SolvaRex
 				if (CurrentUploadJob != null)
 				{
 					notifyQuickForm.Invoke(CurrentUploadJob.OriginalFileFullPath, "0", MoviePanel.Status.ConversionDone);
-					youtubeUploader.KillUpload();
+					youtubeUploader.KillHttpUpload();
 
 
 					lock (uploadingLocker)
 					{
-						UploadJobQueue.pushToEnd(CurrentUploadJob);
+						if (CurrentUploadJob != null)
+							UploadJobQueue.pushToEnd(CurrentUploadJob);
 						CurrentUploadJob = null;
 						uploading = false;
 					
