@@ -1217,14 +1217,22 @@ namespace SolvaRex
 					File.Delete(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) +
 								"\\SolvaRex\\" + CrashManager.FileName);
 
-				// The temp html folder is emptied by deleting it and creating it again.
-				if (Directory.Exists(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) +
-								"\\SolvaRex\\html\\temp"))
+				// The temp html folder is emptied by deleting it and creating it again. A failure is
+				// only logged, so the exit still happens.
+				try
 				{
-					Directory.Delete(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) +
-								"\\SolvaRex\\html\\temp", true);
-					Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) +
-								"\\SolvaRex\\html\\temp");
+					if (Directory.Exists(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) +
+									"\\SolvaRex\\html\\temp"))
+					{
+						Directory.Delete(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) +
+									"\\SolvaRex\\html\\temp", true);
+						Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) +
+									"\\SolvaRex\\html\\temp");
+					}
+				}
+				catch (Exception e)
+				{
+					DebugPrinter.write("UploadQueueMgr.KillApplication temp folder error: " + e.Message);
 				}
 
 				// Environment.Exit ends the process, including the endless worker loops, which are
