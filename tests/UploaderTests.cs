@@ -43,6 +43,36 @@ public class UploaderTests
     }
 
     [Fact]
+    public void Adding_a_video_while_another_is_compressed_leaves_that_compression_whole()
+    {
+        var manager = new UploadQueueMgr();
+        FFMpegMgr ffmpeg = Common.Converter();
+        var messages = new BlockingCollection<FFMpegMsg>();
+        ffmpeg.notifyCallback = msg => messages.Add(msg);
+        Common.Set(manager, "myQuickForm", new QuickForm());
+        Common.Set(manager, "MoviePool", new Hashtable());
+        Common.Set(manager, "ffmpegConverter", ffmpeg);
+        ConfigManager.AutoOpenSolvaRex = false;
+        string pond = Common.Video("pond.mp4");
+        var movie = new MovieParams { OriginalFileFullPath = Common.Video("dunes.mp4", 60, "640x480") };
+        ffmpeg.prepareMovieForConversion(movie);
+        new Thread(ffmpeg.convert).Start();
+        try
+        {
+            FFMpegMsg msg;
+            Assert.True(messages.TryTake(out msg, 30000));
+            manager.addMovie(pond);
+            do Assert.True(messages.TryTake(out msg, 60000)); while (msg.Type == FFMpegMsg.MsgType.Converting);
+            Assert.Equal(FFMpegMsg.MsgType.Converted, msg.Type);
+            Assert.StartsWith("dunes", Path.GetFileName(msg.ConvertFile.Replace('\\', '/')));
+        }
+        finally
+        {
+            ConfigManager.AutoOpenSolvaRex = true;
+        }
+    }
+
+    [Fact]
     public void Files_dropped_on_the_drop_box_are_handed_on_one_by_one_the_last_one_marked()
     {
         var dropBox = new SolvaRex.MainForm(new QuickForm());

@@ -686,8 +686,15 @@ namespace SolvaRex
 
 				MovieParams movieParams = new MovieParams ();
 				movieParams.OriginalFileFullPath = FullPath;
-				ffmpegConverter.prepareMovieForConversion(movieParams);
-				movieParams.LengthInSeconds = ffmpegConverter.getDuration();			
+				// The length is measured apart from the converter's state, which a running
+				// conversion is using. A length ffmpeg cannot tell counts as 0.
+				try
+				{
+					movieParams.LengthInSeconds = ffmpegConverter.getDuration(FullPath);
+				}
+				catch (Exception)
+				{
+				}
 
 				if (MoviePool.ContainsKey(movieParams.OriginalFileFullPath))
 					return;
