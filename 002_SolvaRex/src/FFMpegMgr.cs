@@ -313,6 +313,7 @@ namespace SolvaRex
         public void Split()
         {
             int numberOfSplits = (_durationInSeconds / 590) + 1;
+            int framesPerSecond = _totalFrameCount / Math.Max(_durationInSeconds, 1);
 
             _partDuration = " -t 590 ";
 
@@ -320,6 +321,8 @@ namespace SolvaRex
             for (int i = 0; i < numberOfSplits; i++)
             {
                 _seek = " -ss " + Convert.ToString(i * 590);
+                // Progress is counted against this part's frames, not the whole video's.
+                _totalFrameCount = Math.Min(590, _durationInSeconds - i * 590) * framesPerSecond;
 
                 _videoName = _videoName + Convert.ToString(i);
                 convert();

@@ -301,29 +301,35 @@ namespace SolvaRex
 				ExtensionToPlayer = new Hashtable();
 				FileStream 	fApp =	File.Open(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\SolvaRex\\FileAssoc.ini", FileMode.Open);
 				StreamReader sr = new StreamReader(fApp);
-				while (sr.Peek() >= 0)
+				try
 				{
-					string line = sr.ReadLine();
-					if (line.Length > 0 && line[0] == '.')
+					while (sr.Peek() >= 0)
 					{
-						int index = line.IndexOf("=");
-						string ext = line.Substring(0,index);
-						ext = ext.ToLower();
-						
-						line = line.Substring(index+1);
-						index = line.IndexOf(".exe");
-						index = line.IndexOf(" ", index);
-						string player = line.Substring(0,index);
-						string args = line.Substring(index+1);
-						
-						DefaultPlayer dp = new DefaultPlayer(player, args);
-						
-						if (!ExtensionToPlayer.Contains(ext))
-							ExtensionToPlayer.Add(ext, dp);
+						string line = sr.ReadLine();
+						if (line.Length > 0 && line[0] == '.')
+						{
+							int index = line.IndexOf("=");
+							string ext = line.Substring(0,index);
+							ext = ext.ToLower();
+							
+							line = line.Substring(index+1);
+							index = line.IndexOf(".exe");
+							index = line.IndexOf(" ", index);
+							string player = line.Substring(0,index);
+							string args = line.Substring(index+1);
+							
+							DefaultPlayer dp = new DefaultPlayer(player, args);
+							
+							if (!ExtensionToPlayer.Contains(ext))
+								ExtensionToPlayer.Add(ext, dp);
+						}
 					}
 				}
-				sr.Close();
-				fApp.Close();
+				finally
+				{
+					sr.Close();
+					fApp.Close();
+				}
 			}
 		}
 
@@ -1169,6 +1175,7 @@ namespace SolvaRex
 								if (movieParams.OriginalFileFullPath != movieParams.ConvertedFileFullPath)
 			 						File.Delete(movieParams.ConvertedFileFullPath);
 								CheckStatusJobQueue.remove(movieParams);
+								--i;
 							}
 						}
 					}
