@@ -1,5 +1,6 @@
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Net;
@@ -102,6 +103,28 @@ public class UploadTests
     }
 
     [Fact]
+    public void A_file_over_2_GB_is_sent_in_whole_chunks()
+    {
+        string path = Path.Combine(Common.TempDir(), "film.mp4");
+        using (var file = File.Create(path)) file.SetLength(3L << 30);
+        try
+        {
+            using (var data = File.OpenRead(path))
+            {
+                var cookie = new UploadContext("https://uploads.gdata.youtube.com/feeds/api/users/alice/uploads")
+                    { Header = new byte[10], DataStream = data, Footer = new byte[10], RequestStream = Stream.Null, ChunkSize = 65536 };
+                cookie.UploadChunk();
+                Assert.True(cookie.UploadChunk());
+                Assert.Equal(10 + 65536, cookie.CurrentPosition);
+            }
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
+
+    [Fact]
     public void Compressing_writes_an_flv_of_the_video_into_the_data_folder()
     {
         FFMpegMgr ffmpeg = Common.Converter();
@@ -120,5 +143,13 @@ public class UploadTests
         Assert.Equal(Path.Combine(Common.AppData, "data"), Path.GetDirectoryName(converted));
         Assert.StartsWith("beach", Path.GetFileName(converted));
         Assert.True(new FileInfo(done.ConvertFile).Length > 0);
+    }
+
+    [Fact]
+    public void A_video_whose_length_ffmpeg_cannot_tell_is_not_ready_for_compressing()
+    {
+        string live = Path.Combine(Common.TempDir(), "live.mkv");
+        Process.Start(new ProcessStartInfo("sh", "-c \"ffmpeg -loglevel error -f lavfi -i testsrc=size=160x120 -t 3 -live 1 -f matroska - > " + live + "\"") { UseShellExecute = false }).WaitForExit();
+        Assert.False(Common.Converter().prepareMovieForConversion(new MovieParams { OriginalFileFullPath = live }));
     }
 }

@@ -43,6 +43,36 @@ public class UploaderTests
     }
 
     [Fact]
+    public void Adding_a_video_while_another_is_compressed_leaves_that_compression_whole()
+    {
+        var manager = new UploadQueueMgr();
+        FFMpegMgr ffmpeg = Common.Converter();
+        var messages = new BlockingCollection<FFMpegMsg>();
+        ffmpeg.notifyCallback = msg => messages.Add(msg);
+        Common.Set(manager, "myQuickForm", new QuickForm());
+        Common.Set(manager, "MoviePool", new Hashtable());
+        Common.Set(manager, "ffmpegConverter", ffmpeg);
+        ConfigManager.AutoOpenSolvaRex = false;
+        string pond = Common.Video("pond.mp4");
+        var movie = new MovieParams { OriginalFileFullPath = Common.Video("dunes.mp4", 60, "640x480") };
+        ffmpeg.prepareMovieForConversion(movie);
+        new Thread(ffmpeg.convert).Start();
+        try
+        {
+            FFMpegMsg msg;
+            Assert.True(messages.TryTake(out msg, 30000));
+            manager.addMovie(pond);
+            do Assert.True(messages.TryTake(out msg, 60000)); while (msg.Type == FFMpegMsg.MsgType.Converting);
+            Assert.Equal(FFMpegMsg.MsgType.Converted, msg.Type);
+            Assert.StartsWith("dunes", Path.GetFileName(msg.ConvertFile.Replace('\\', '/')));
+        }
+        finally
+        {
+            ConfigManager.AutoOpenSolvaRex = true;
+        }
+    }
+
+    [Fact]
     public void Files_dropped_on_the_drop_box_are_handed_on_one_by_one_the_last_one_marked()
     {
         var dropBox = new SolvaRex.MainForm(new QuickForm());
@@ -82,6 +112,26 @@ public class UploaderTests
     }
 
     [Fact]
+    public void An_upload_that_throws_fails_its_video_and_frees_the_uploader()
+    {
+        var manager = new UploadQueueMgr();
+        var quickForm = new QuickForm();
+        Common.Set(manager, "myQuickForm", quickForm);
+        manager.notifyQuickForm = quickForm.getPercentageFromMgr;
+        Common.Set(manager, "uploading", true);
+        quickForm.addMoviePanel("/videos/storm.mp4", false);
+        MoviePanel panel = Common.Child(quickForm, "panelUploading").Controls.OfType<MoviePanel>().Single();
+        panel.MyUsername = "alice";
+        panel.MyPassword = "alice-pass";
+
+        // The manager has no uploader here, so the upload call throws.
+        Common.Call(manager, "thread_Uploading", new MovieParams { OriginalFileFullPath = "/videos/storm.mp4", moviePanel = panel });
+        Assert.False((bool)Common.Get(manager, "uploading"));
+        Assert.Null(manager.CurrentUploadJob);
+        Assert.StartsWith("Failed", panel.labelMsgToUser.Text);
+    }
+
+    [Fact]
     public void Stop_halts_a_conversion_and_leaves_no_file()
     {
         FFMpegMgr ffmpeg = Common.Converter();
@@ -100,6 +150,26 @@ public class UploaderTests
         Thread.Sleep(1000);
         Assert.DoesNotContain(messages, msg => msg.Type != FFMpegMsg.MsgType.Converting);
         Assert.Empty(Directory.GetFiles(Path.Combine(Common.AppData, "data"), "halted*"));
+    }
+
+    [Fact]
+    public void SolvaRex_starts_when_its_version_checker_cannot_be_started()
+    {
+        Common.Settings("CheckNewVersion True");
+        FileEncryptor.Write("login.dat", new[] { "alice", "alice-pass" });
+        string dir = Common.TempDir();
+        foreach (string file in Directory.GetFiles(Path.Combine(Common.Top, "bin")))
+            if (Path.GetFileName(file) != "VersionCheck.exe")
+                File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
+        var psi = new ProcessStartInfo("mono", "SolvaRex.exe") { UseShellExecute = false, WorkingDirectory = dir };
+        psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+        using (var solvaRex = Process.Start(psi))
+        using (var search = Process.Start("sh", "-c \"timeout 60 xdotool search --sync --name '^SolvaRex$'\""))
+        {
+            search.WaitForExit();
+            solvaRex.Kill();
+            Assert.Equal(0, search.ExitCode);
+        }
     }
 
     [Fact]

@@ -130,9 +130,9 @@ namespace SolvaRex
 				if (ret == null)
 					return true;
 				
-				// The limit is reached only when the count equals VideoUploadQuoatMaxLength
-				// exactly. An account with no entry always passes.
-				bool IsOk = !(ret.Counter == VideoUploadQuoatMaxLength);
+				// The limit is reached once the count is VideoUploadQuoatMaxLength or more. An
+				// account with no entry always passes.
+				bool IsOk = ret.Counter < VideoUploadQuoatMaxLength;
 
 				if (!IsOk)
 					myQuickForm.VideoQuotaNotifier(username, true);
@@ -221,6 +221,7 @@ namespace SolvaRex
 				// Once the counter reaches VideoUploadQuoatMaxLength, the account's jobs are
 				// locked in UploadJobQueue until the timer fires.
 				ret.Counter = ret.Counter + 1 + counter;
+				VideoUploadQuotaUsers[Username] = ret;
 				if (!VideoUploadQuotaNotReached(Username))
 				{
 					myQuickForm.VideoQuotaNotifier(Username, true);
@@ -234,7 +235,6 @@ namespace SolvaRex
 						Monitor.PulseAll(uploadingLocker);
 					}
 				}
-				VideoUploadQuotaUsers[Username] = ret;
 
 
 				// The quota file is rewritten in full on every change, one line per account in the
@@ -301,29 +301,35 @@ namespace SolvaRex
 				ExtensionToPlayer = new Hashtable();
 				FileStream 	fApp =	File.Open(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\SolvaRex\\FileAssoc.ini", FileMode.Open);
 				StreamReader sr = new StreamReader(fApp);
-				while (sr.Peek() >= 0)
+				try
 				{
-					string line = sr.ReadLine();
-					if (line.Length > 0 && line[0] == '.')
+					while (sr.Peek() >= 0)
 					{
-						int index = line.IndexOf("=");
-						string ext = line.Substring(0,index);
-						ext = ext.ToLower();
-						
-						line = line.Substring(index+1);
-						index = line.IndexOf(".exe");
-						index = line.IndexOf(" ", index);
-						string player = line.Substring(0,index);
-						string args = line.Substring(index+1);
-						
-						DefaultPlayer dp = new DefaultPlayer(player, args);
-						
-						if (!ExtensionToPlayer.Contains(ext))
-							ExtensionToPlayer.Add(ext, dp);
+						string line = sr.ReadLine();
+						if (line.Length > 0 && line[0] == '.')
+						{
+							int index = line.IndexOf("=");
+							string ext = line.Substring(0,index);
+							ext = ext.ToLower();
+							
+							line = line.Substring(index+1);
+							index = line.IndexOf(".exe");
+							index = line.IndexOf(" ", index);
+							string player = line.Substring(0,index);
+							string args = line.Substring(index+1);
+							
+							DefaultPlayer dp = new DefaultPlayer(player, args);
+							
+							if (!ExtensionToPlayer.Contains(ext))
+								ExtensionToPlayer.Add(ext, dp);
+						}
 					}
 				}
-				sr.Close();
-				fApp.Close();
+				finally
+				{
+					sr.Close();
+					fApp.Close();
+				}
 			}
 		}
 
@@ -352,9 +358,17 @@ namespace SolvaRex
 						proc.StartInfo.RedirectStandardError = true;
 					}
 					
-					proc.Start();
+					// A launch that fails or is declined is only logged, and startup goes on.
+					try
+					{
+						proc.Start();
 					
-					proc.WaitForExit();
+						proc.WaitForExit();
+					}
+					catch (Exception e)
+					{
+						DebugPrinter.write("UploadQueueMgr.init VersionCheck error: " + e.Message);
+					}
 				}
 
 				youtubeUploader	= new	TubeMgr();
@@ -376,6 +390,7 @@ namespace SolvaRex
 				new LoginForm(false);
 				
 				CrashManager.notifyFileToUploadCallback = new CrashManager.notifyUploadMgr(addMovie);
+				myQuickForm =	new	QuickForm();
 
 				// Restores the quota windows across restarts. Entries whose expiry is already past
 				// are skipped, so those accounts start with no count. The file only drops them on
@@ -397,7 +412,6 @@ namespace SolvaRex
 					}
 				}
 				
-				myQuickForm =	new	QuickForm();
 				myQuickForm.notifyFileToUploadCallbak = new QuickForm.notifyUploadMgr(ProcessMovieFromQuickForm);
 				myQuickForm.notifyFileToStopCallback = new QuickForm.notifyUploadMgr(StopFileConvert_Upload);
 				myQuickForm.notifyFileToRemoveCallback = new QuickForm.notifyUploadMgr(RemoveMovie);
@@ -527,12 +541,13 @@ namespace SolvaRex
 				if (CurrentUploadJob != null)
 				{
 					notifyQuickForm.Invoke(CurrentUploadJob.OriginalFileFullPath, "0", MoviePanel.Status.ConversionDone);
-					youtubeUploader.KillUpload();
+					youtubeUploader.KillHttpUpload();
 
 
 					lock (uploadingLocker)
 					{
-						UploadJobQueue.pushToEnd(CurrentUploadJob);
+						if (CurrentUploadJob != null)
+							UploadJobQueue.pushToEnd(CurrentUploadJob);
 						CurrentUploadJob = null;
 						uploading = false;
 					
@@ -677,8 +692,15 @@ namespace SolvaRex
 
 				MovieParams movieParams = new MovieParams ();
 				movieParams.OriginalFileFullPath = FullPath;
-				ffmpegConverter.prepareMovieForConversion(movieParams);
-				movieParams.LengthInSeconds = ffmpegConverter.getDuration();			
+				// The length is measured apart from the converter's state, which a running
+				// conversion is using. A length ffmpeg cannot tell counts as 0.
+				try
+				{
+					movieParams.LengthInSeconds = ffmpegConverter.getDuration(FullPath);
+				}
+				catch (Exception)
+				{
+				}
 
 				if (MoviePool.ContainsKey(movieParams.OriginalFileFullPath))
 					return;
@@ -1115,8 +1137,12 @@ namespace SolvaRex
 							                   CurrentUploadJob.moviePanel.Unlisted);
 				
 				}
-				catch (Exception)
+				catch (Exception e)
 				{
+					TubeMsg com = new TubeMsg();
+					com.Type = TubeMsg.MsgType.Error;
+					com.Text = e.Message;
+					MessagesFromYoutube(com);
 				}
 				finally
 				{
@@ -1149,6 +1175,7 @@ namespace SolvaRex
 								if (movieParams.OriginalFileFullPath != movieParams.ConvertedFileFullPath)
 			 						File.Delete(movieParams.ConvertedFileFullPath);
 								CheckStatusJobQueue.remove(movieParams);
+								--i;
 							}
 						}
 					}
@@ -1204,14 +1231,22 @@ namespace SolvaRex
 					File.Delete(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) +
 								"\\SolvaRex\\" + CrashManager.FileName);
 
-				// The temp html folder is emptied by deleting it and creating it again.
-				if (Directory.Exists(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) +
-								"\\SolvaRex\\html\\temp"))
+				// The temp html folder is emptied by deleting it and creating it again. A failure is
+				// only logged, so the exit still happens.
+				try
 				{
-					Directory.Delete(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) +
-								"\\SolvaRex\\html\\temp", true);
-					Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) +
-								"\\SolvaRex\\html\\temp");
+					if (Directory.Exists(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) +
+									"\\SolvaRex\\html\\temp"))
+					{
+						Directory.Delete(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) +
+									"\\SolvaRex\\html\\temp", true);
+						Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) +
+									"\\SolvaRex\\html\\temp");
+					}
+				}
+				catch (Exception e)
+				{
+					DebugPrinter.write("UploadQueueMgr.KillApplication temp folder error: " + e.Message);
 				}
 
 				// Environment.Exit ends the process, including the endless worker loops, which are
