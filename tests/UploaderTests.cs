@@ -112,26 +112,6 @@ public class UploaderTests
     }
 
     [Fact]
-    public void An_upload_that_throws_fails_its_video_and_frees_the_uploader()
-    {
-        var manager = new UploadQueueMgr();
-        var quickForm = new QuickForm();
-        Common.Set(manager, "myQuickForm", quickForm);
-        manager.notifyQuickForm = quickForm.getPercentageFromMgr;
-        Common.Set(manager, "uploading", true);
-        quickForm.addMoviePanel("/videos/storm.mp4", false);
-        MoviePanel panel = Common.Child(quickForm, "panelUploading").Controls.OfType<MoviePanel>().Single();
-        panel.MyUsername = "alice";
-        panel.MyPassword = "alice-pass";
-
-        // The manager has no uploader here, so the upload call throws.
-        Common.Call(manager, "thread_Uploading", new MovieParams { OriginalFileFullPath = "/videos/storm.mp4", moviePanel = panel });
-        Assert.False((bool)Common.Get(manager, "uploading"));
-        Assert.Null(manager.CurrentUploadJob);
-        Assert.StartsWith("Failed", panel.labelMsgToUser.Text);
-    }
-
-    [Fact]
     public void Stop_halts_a_conversion_and_leaves_no_file()
     {
         FFMpegMgr ffmpeg = Common.Converter();

@@ -301,35 +301,29 @@ namespace SolvaRex
 				ExtensionToPlayer = new Hashtable();
 				FileStream 	fApp =	File.Open(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\SolvaRex\\FileAssoc.ini", FileMode.Open);
 				StreamReader sr = new StreamReader(fApp);
-				try
+				while (sr.Peek() >= 0)
 				{
-					while (sr.Peek() >= 0)
+					string line = sr.ReadLine();
+					if (line.Length > 0 && line[0] == '.')
 					{
-						string line = sr.ReadLine();
-						if (line.Length > 0 && line[0] == '.')
-						{
-							int index = line.IndexOf("=");
-							string ext = line.Substring(0,index);
-							ext = ext.ToLower();
-							
-							line = line.Substring(index+1);
-							index = line.IndexOf(".exe");
-							index = line.IndexOf(" ", index);
-							string player = line.Substring(0,index);
-							string args = line.Substring(index+1);
-							
-							DefaultPlayer dp = new DefaultPlayer(player, args);
-							
-							if (!ExtensionToPlayer.Contains(ext))
-								ExtensionToPlayer.Add(ext, dp);
-						}
+						int index = line.IndexOf("=");
+						string ext = line.Substring(0,index);
+						ext = ext.ToLower();
+						
+						line = line.Substring(index+1);
+						index = line.IndexOf(".exe");
+						index = line.IndexOf(" ", index);
+						string player = line.Substring(0,index);
+						string args = line.Substring(index+1);
+						
+						DefaultPlayer dp = new DefaultPlayer(player, args);
+						
+						if (!ExtensionToPlayer.Contains(ext))
+							ExtensionToPlayer.Add(ext, dp);
 					}
 				}
-				finally
-				{
-					sr.Close();
-					fApp.Close();
-				}
+				sr.Close();
+				fApp.Close();
 			}
 		}
 
