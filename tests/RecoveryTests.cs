@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using SolvaRex;
 using Xunit;
@@ -21,6 +22,13 @@ public class RecoveryTests
             return form != null;
         });
         return panel;
+    }
+
+    /// <summary>Empties CrashManager's lists, as a new start finds them; the recovery file stays.</summary>
+    static void NewStart()
+    {
+        foreach (string list in new[] { "UploaderMovies", "DoneMovies" })
+            ((System.Collections.ArrayList)typeof(CrashManager).GetField(list, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
     }
 
     [Fact]
@@ -47,6 +55,21 @@ public class RecoveryTests
                      new object[] { movie.fullPath, movie.Title, movie.Tags, movie.Category, movie.MyPassword, movie.EncodeMovie });
         Assert.Equal(new[] { "/videos/party.mp4" }, added);
         Assert.Equal(new[] { "LakeCRASH_MANAGER_PATCH vid123 alice" }, uploaded);
+    }
+
+    [Fact]
+    public void A_pipe_or_a_line_break_typed_in_the_details_survives_the_recovery()
+    {
+        NewStart();
+        var band = new MoviePanel("/videos/band.mp4", false) { Title = "Rock | Roll", Tags = "live,", Description = "first | set\nencore", Category = "Music", MyUsername = "alice", MyPassword = "alice-pass" };
+        CrashManager.AddMovieForUpload(band);
+        NewStart();
+        CrashManager.notifyFileToUploadCallback = path => { };
+
+        MoviePanel movie = Recover("buttonYes").Controls.OfType<MoviePanel>().Single();
+        Assert.Equal(new[] { "/videos/band.mp4", "Rock | Roll", "live,", "first | set\nencore", "Music" },
+                     new[] { movie.fullPath, movie.Title, movie.Tags, movie.Description, movie.Category });
+        CrashManager.RemoveMovieForUpload(movie);
     }
 
     [Fact]

@@ -64,8 +64,8 @@ namespace SolvaRex
                 string[] parts = currentMovie.Split(new Char[] { '|' });
 
                 // The record kind is decided only by the field count: 9 means pending, 7 means
-                // finished, and any other count is dropped. A field containing '|' changes the
-                // count, so such a record falls into neither list.
+                // finished, and any other count is dropped. Fields are saved through Escape, so a
+                // '|' or a line break typed in one does not change the count.
                 if (parts.Length == 9)
                 {
                     // Movies waiting to be uploaded
@@ -96,26 +96,35 @@ namespace SolvaRex
             FileEncryptor.Write(FileName, data);
         }
 
+        /// <summary>
+        /// A field as it is saved: '%', '|' and line breaks are escaped, so that each record stays
+        /// one line of its field count; Uri.UnescapeDataString reads it back.
+        /// </summary>
+        private static string Escape(string field)
+        {
+            return (field + "").Replace("%", "%25").Replace("|", "%7C").Replace("\r", "%0D").Replace("\n", "%0A");
+        }
+
         public static void AddMovieForUpload(MoviePanel moviePanel)
         {
             // The nine fields must stay in the order GetUploadMovies parses them: path, title,
             // tags, description, category, username, password, split, encode.
-            string movieData = moviePanel.fullPath + "|" +
-                               moviePanel.Title + "|" +
-                               moviePanel.Tags + "|" +
-                               moviePanel.Description + "|" +
-                               moviePanel.Category + "|" +
-                               moviePanel.MyUsername + "|" +
-                               moviePanel.MyPassword + "|" +
+            string movieData = Escape(moviePanel.fullPath) + "|" +
+                               Escape(moviePanel.Title) + "|" +
+                               Escape(moviePanel.Tags) + "|" +
+                               Escape(moviePanel.Description) + "|" +
+                               Escape(moviePanel.Category) + "|" +
+                               Escape(moviePanel.MyUsername) + "|" +
+                               Escape(moviePanel.MyPassword) + "|" +
                                Convert.ToString(moviePanel.split) + "|" +
                                Convert.ToString(moviePanel.EncodeMovie);
 
             int index = -1;
             for (int i = 0; i < UploaderMovies.Count; i++)
             {
-                // Matching is a substring test on the whole record, and only the first match is
+                // A record matches when its first field is this path; only the first match is
                 // replaced.
-                if (UploaderMovies[i].ToString().Contains(moviePanel.fullPath))
+                if (UploaderMovies[i].ToString().StartsWith(Escape(moviePanel.fullPath) + "|"))
                 {
                     index = i;
                     break;
@@ -138,7 +147,7 @@ namespace SolvaRex
             int index = -1;
             for (int i = 0; i < DoneMovies.Count; i++)
             {
-                if (DoneMovies[i].ToString().Contains(tubePanel.vidID))
+                if (DoneMovies[i].ToString().StartsWith(Escape(tubePanel.vidID) + "|"))
                 {
                     index = i;
                     break;
@@ -158,7 +167,7 @@ namespace SolvaRex
             int index = -1;
             for (int i = 0; i < UploaderMovies.Count; i++)
             {
-                if (UploaderMovies[i].ToString().Contains(moviePanel.fullPath))
+                if (UploaderMovies[i].ToString().StartsWith(Escape(moviePanel.fullPath) + "|"))
                 {
                     index = i;
                     break;
@@ -177,18 +186,18 @@ namespace SolvaRex
         {
             // Seven fields with the video id first; this count is what marks a record as finished
             // when it is read back.
-            string movieData = youTubePanel.vidID + "|" +
-                               youTubePanel.movieDetailedForm.movieExtandedPanel.Title + "|" +
-                               youTubePanel.movieDetailedForm.movieExtandedPanel.Tags + "|" +
-                               youTubePanel.movieDetailedForm.movieExtandedPanel.Description + "|" +
-                               youTubePanel.movieDetailedForm.movieExtandedPanel.Category + "|" +
-                               youTubePanel.movieDetailedForm.movieExtandedPanel.MyUsername + "|" +
-                               youTubePanel.movieDetailedForm.movieExtandedPanel.MyPassword;
+            string movieData = Escape(youTubePanel.vidID) + "|" +
+                               Escape(youTubePanel.movieDetailedForm.movieExtandedPanel.Title) + "|" +
+                               Escape(youTubePanel.movieDetailedForm.movieExtandedPanel.Tags) + "|" +
+                               Escape(youTubePanel.movieDetailedForm.movieExtandedPanel.Description) + "|" +
+                               Escape(youTubePanel.movieDetailedForm.movieExtandedPanel.Category) + "|" +
+                               Escape(youTubePanel.movieDetailedForm.movieExtandedPanel.MyUsername) + "|" +
+                               Escape(youTubePanel.movieDetailedForm.movieExtandedPanel.MyPassword);
 
             int index = -1;
             for (int i = 0; i < DoneMovies.Count; i++)
             {
-                if (DoneMovies[i].ToString().Contains(youTubePanel.vidID))
+                if (DoneMovies[i].ToString().StartsWith(Escape(youTubePanel.vidID) + "|"))
                 {
                     index = i;
                     break;
@@ -213,14 +222,14 @@ namespace SolvaRex
 
                 string[] parts = movieInfo.Split(new Char[] { '|' });
 
-                string filePath = parts[0];
+                string filePath = Uri.UnescapeDataString(parts[0]);
                 // The prefix is stripped so the restored title does not carry it.
-                string title = parts[1].Replace("(Compress file) ", "");
-                string tags = parts[2];
-                string description = parts[3];
-                string category = parts[4];
-                string username = parts[5];
-                string password = parts[6];
+                string title = Uri.UnescapeDataString(parts[1]).Replace("(Compress file) ", "");
+                string tags = Uri.UnescapeDataString(parts[2]);
+                string description = Uri.UnescapeDataString(parts[3]);
+                string category = Uri.UnescapeDataString(parts[4]);
+                string username = Uri.UnescapeDataString(parts[5]);
+                string password = Uri.UnescapeDataString(parts[6]);
                 bool split = Convert.ToBoolean(parts[7]);
                 bool encodeMovie = Convert.ToBoolean(parts[8]);
 
@@ -253,13 +262,13 @@ namespace SolvaRex
 
                 string[] parts = movieInfo.Split(new Char[] { '|' });
 
-                string url = parts[0];
-                string title = parts[1].Replace("(Compress file) ", "");
-                string tags = parts[2];
-                string description = parts[3];
-                string category = parts[4];
-                string username = parts[5];
-                string password = parts[6];
+                string url = Uri.UnescapeDataString(parts[0]);
+                string title = Uri.UnescapeDataString(parts[1]).Replace("(Compress file) ", "");
+                string tags = Uri.UnescapeDataString(parts[2]);
+                string description = Uri.UnescapeDataString(parts[3]);
+                string category = Uri.UnescapeDataString(parts[4]);
+                string username = Uri.UnescapeDataString(parts[5]);
+                string password = Uri.UnescapeDataString(parts[6]);
 
                 // The path is a placeholder; this panel only carries metadata for the finished
                 // entry.
