@@ -29,4 +29,16 @@ public class SettingsTests
         ConfigManager.MaximumVidLengthInMinutes = 15;
         ConfigManager.Share = true;
     }
+
+    [Fact]
+    public void A_default_category_reaches_a_new_video_and_is_saved_back_unchanged()
+    {
+        ConfigManager.Category = "Tech";
+        var panel = new MoviePanelExtanded("/videos/robot.mp4");
+        Assert.Equal("Tech", panel.Category);
+
+        Common.Call(panel, "buttonSavePrefs_Click", panel, System.EventArgs.Empty);
+        Assert.Contains("Category Tech", File.ReadAllLines(Path.Combine(Common.AppData, "settings.ini")));
+        ConfigManager.Category = "People";
+    }
 }

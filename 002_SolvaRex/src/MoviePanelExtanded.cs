@@ -101,9 +101,11 @@ namespace SolvaRex
             Unlisted = ConfigManager.Unlisted;
             Category = ConfigManager.Category;
 
-            if (Category == "Tech") Category = "Science";
-            if (Category == "Animals") Category = "Pets";
-            if (Category == "Games") Category = "Gaming";
+            // The stored names are kept; a combo word in the setting becomes its stored name, as
+            // comboCategory_SelectedValueChanged maps it.
+            if (Category == "Science") Category = "Tech";
+            if (Category == "Pets") Category = "Animals";
+            if (Category == "Gaming") Category = "Games";
 
             checkBoxUseFFMpeg.Checked = ConfigManager.EncodeWithFFMpeg;
             if (checkBoxUseFFMpeg.Checked)
@@ -113,9 +115,9 @@ namespace SolvaRex
         private void richTextTitle_Leave(object sender, EventArgs e)
         {
             Title = richTextTitle.Text;
-            // A blank title falls back to the label text, which can include the compress prefix.
+            // A blank title falls back to the file name in the label, without the compress prefix.
             if (Title.Trim() == "")
-                Title = labelFileName.Text;
+                Title = labelFileName.Text.Replace("(Compress file) ", "");
         }
 
         private void comboCategory_SelectedValueChanged(object sender, EventArgs e)
@@ -128,8 +130,9 @@ namespace SolvaRex
                 Category = Category.Remove(i);
 
             // The combo shows the first word of the display name, and three of those words are
-            // mapped to the stored names. init maps the stored names back the other way. Changing
-            // one table without the other breaks the round trip through ConfigManager.Category.
+            // mapped to the stored names. init maps the same words, and the cloning constructor
+            // maps the stored names back to the combo's items. Changing one table without the
+            // others breaks the round trip through ConfigManager.Category.
             if (Category == "Science") Category = "Tech";
             if (Category == "Pets") Category = "Animals";
             if (Category == "Gaming") Category = "Games";
@@ -358,9 +361,9 @@ namespace SolvaRex
         private void buttonSaveCategory_MouseHover(object sender, EventArgs e)
         {
             Button b = sender as Button;
-            // The tooltip names the category by cutting "link" from the button's name, and the
-            // button names shown here do not contain "link".
-            string category = b.Name.Replace("link", "");
+            // The tooltip names the preference by cutting "buttonSave_" from the button's name
+            // (the privacy button's name is misspelt "pricacy").
+            string category = b.Name.Replace("buttonSave_", "").Replace("pricacy", "privacy");
             string msg = "Save " + category + " for\r\nfuture movies";
             toolTip1.Show(msg, b, b.Width / 2, b.Height - 50);
         }
