@@ -80,6 +80,19 @@ public class SharingTests
     }
 
     [Fact]
+    public void Contacts_of_a_type_are_read_while_another_thread_saves_a_change()
+    {
+        SignIn("alice");
+        var mail = new Contact("carol@mail.example", Contact.Types.Email, false, "");
+        Assert.Equal("Email True", Add(mail));
+        var toggling = new Thread(() => { for (int i = 0; i < 1000; i++) { mail.AutoSend = !mail.AutoSend; mail.SetAutoSend(); } });
+        toggling.Start();
+        while (toggling.IsAlive)
+            Contact.GetByType(Contact.Types.Email);
+        Assert.Contains("carol@mail.example", Contact.GetByType(Contact.Types.Email).Select(c => c.Name));
+    }
+
+    [Fact]
     public void A_video_is_shared_with_the_chosen_contacts_inboxes()
     {
         TubeMgr tube = SignIn("bob");

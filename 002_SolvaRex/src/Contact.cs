@@ -93,7 +93,8 @@ namespace SolvaRex
 
                 if (bStatus) {
                     lock (HashTableLocker) {
-                        ContactsHash.Add(Username + Name + Type, this);
+                        // Set, not Add: the same contact may have been cached since the check above.
+                        ContactsHash[Username + Name + Type] = this;
 
                         Monitor.PulseAll(HashTableLocker);
 
@@ -103,8 +104,8 @@ namespace SolvaRex
                         for (int i = 0; id.MoveNext(); i++) {
                             Contact c = id.Value as Contact;
                             // Saved line format is "Username Name Type AutoSend Password",
-                            // separated by spaces. init splits on ' ', so no field may contain a
-                            // space.
+                            // separated by spaces. init splits on ' ' into at most five fields, so
+                            // only the password may contain a space.
                             strRestarts[i] = c.Username + " " + c.Name + " " + c.Type + " " + c.AutoSend + " " + c.Password;
                         }
 
@@ -232,7 +233,7 @@ namespace SolvaRex
             if (strSavedContacts != null) {
                 
                 foreach (String strSavedContact in strSavedContacts) {
-                    String[] strRestartValues = strSavedContact.Split(' ');
+                    String[] strRestartValues = strSavedContact.Split(new Char[] { ' ' }, 5);
                     String Username = strRestartValues[0];
                     String Name = strRestartValues[1];
                     Contact.Types Type = (Contact.Types)Enum.Parse(typeof(Contact.Types), strRestartValues[2]);
@@ -294,7 +295,8 @@ namespace SolvaRex
             get {
                 ArrayList values = new ArrayList();
                 ArrayList cons = new ArrayList();
-                values.AddRange(init().Values);
+                lock (HashTableLocker)
+                    values.AddRange(init().Values);
 
                 for (int i = 0; i < values.Count; i++) {
                     Contact c = values[i] as Contact;
@@ -325,7 +327,8 @@ namespace SolvaRex
             ICollection con = null;
 
             lock (HashTableLocker) {
-                con = ContactsHash.Values;
+                // A copy, since other threads change the table once the lock is released.
+                con = new ArrayList(ContactsHash.Values);
 
                 Monitor.PulseAll(HashTableLocker);
             }
