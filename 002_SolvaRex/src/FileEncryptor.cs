@@ -27,9 +27,10 @@ namespace SolvaRex
                     return _params;
 
                 //try to read
+                FileStream fs = null;
                 try
                 {
-                    FileStream fs = File.Open(FileName, FileMode.OpenOrCreate);
+                    fs = File.Open(FileName, FileMode.OpenOrCreate);
 
                     Rijndael rij = Rijndael.Create();
                     rij.Padding = System.Security.Cryptography.PaddingMode.ANSIX923;  
@@ -62,6 +63,12 @@ namespace SolvaRex
                     DebugPrinter.write("FileEncryptor Read Error: " + e.Message);
                     DebugPrinter.write("FileEncryptor Read stack: " + e.StackTrace);                    
                 }
+                finally
+                {
+                    // A failed decryption skips the closes above; this releases the file.
+                    if (fs != null)
+                        fs.Close();
+                }
                 
                 //Return lines are read.
                 return _params;
@@ -83,9 +90,10 @@ namespace SolvaRex
                     return ;
                 }
                 
+                FileStream fs = null;
                 try
                 {
-                    FileStream fs = File.Open(FileName, FileMode.Create);
+                    fs = File.Open(FileName, FileMode.Create);
 
                     Rijndael rij = Rijndael.Create();
                     rij.Padding = System.Security.Cryptography.PaddingMode.ANSIX923;  
@@ -108,6 +116,12 @@ namespace SolvaRex
                 {
                     DebugPrinter.write("==========================================================");
                     DebugPrinter.write("FileEncryptor Write Error: " + e.Message);                   
+                }
+                finally
+                {
+                    // A failed write skips the closes above; this releases the file.
+                    if (fs != null)
+                        fs.Close();
                 }
 
                 return ;
