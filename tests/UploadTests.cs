@@ -46,6 +46,9 @@ public class UploadTests
         new TubeMgr();
         Assert.False(TubeMgr.login("alice", "wrong"));
         Assert.True(TubeMgr.login("alice", "alice-pass"));
+        TubeMgr.logout();
+        Assert.False(TubeMgr.login("alice", "wrong"));
+        Assert.False(TubeMgr.login("alice", "wrong"));
     }
 
     [Fact]

@@ -585,6 +585,8 @@ namespace SolvaRex
                     _service.AsyncOperationCompleted += new AsyncOperationCompletedEventHandler(OnDone);
                     _service.AsyncOperationProgress += new AsyncOperationProgressEventHandler(OnProgress);
 
+                    // Without a token login signs in again, giving the new service the credentials.
+                    _tok = null;
                     login(_username, _password);
 
                     videoFeed = _service.Query(query);
@@ -682,6 +684,8 @@ namespace SolvaRex
 
             _password = password;
             _username = username;
+            // The old token belongs to the old credentials; a failed sign-in must not keep it.
+            _tok = null;
 
             _service.setUserCredentials(_username, _password);
             try
@@ -723,8 +727,8 @@ namespace SolvaRex
 
         public static void logout()
         {
-            // Logging in with empty credentials replaces the stored ones; the flag is then forced
-            // false whatever login returned.
+            // Logging in with empty credentials replaces the stored ones and drops the token; the
+            // flag is then forced false whatever login returned.
             login("", "");
             _loggedIn = false;
         }
