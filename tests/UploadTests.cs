@@ -1,8 +1,10 @@
+using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Net;
+using Google.YouTube;
 using SolvaRex;
 using Xunit;
 
@@ -49,6 +51,18 @@ public class UploadTests
         TubeMgr.logout();
         Assert.False(TubeMgr.login("alice", "wrong"));
         Assert.False(TubeMgr.login("alice", "wrong"));
+    }
+
+    [Fact]
+    public void Updated_details_reach_the_server_and_a_refused_update_fails()
+    {
+        TubeMgr tube = SignedIn();
+        string id = Upload(tube, Common.Video("lake.mp4"));
+        for (int i = 1; i <= 3; i++)
+            Assert.True(TubeMgr.HttpUpdateVideo(id, "Lake " + i, "", "Travel", "", true, false, "alice", "alice-pass"));
+        var request = new YouTubeRequest(new YouTubeRequestSettings("tests", "", "", "alice", "alice-pass"));
+        Assert.Equal("Lake 3", request.Retrieve<Video>(new Uri("https://gdata.youtube.com/feeds/api/users/alice/uploads/" + id)).Title);
+        Assert.False(TubeMgr.HttpUpdateVideo("deletedvid1", "Lake", "", "Travel", "", true, false, "alice", "alice-pass"));
     }
 
     [Fact]

@@ -99,6 +99,8 @@ namespace SolvaRex
                 UploadContext cookie = new UploadContext(serverUri);
                 cookie.request.Timeout = 3000;
                 cookie.Request.GetRequestStream();
+                // Nothing is sent; aborting frees the connection for the next check.
+                cookie.Request.Abort();
                 return true;
             }
             catch (Exception)
@@ -355,6 +357,9 @@ namespace SolvaRex
                     string status = cookie.PercentComplete.ToString();
                 }
 
+                // Closing the stream ends the body; a refused update throws in GetResponse.
+                cookie.RequestStream.Close();
+                cookie.Request.GetResponse().Close();
                 return true;
             }
             catch (Exception ex)
