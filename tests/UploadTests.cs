@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Net;
+using System.Threading;
 using Google.YouTube;
 using SolvaRex;
 using Xunit;
@@ -42,6 +43,14 @@ public class UploadTests
         return status;
     }
 
+    /// <summary>Runs the call on a thread of its own; true when it returns within 10 seconds.</summary>
+    static bool Returns(Action call)
+    {
+        var thread = new Thread(() => call()) { IsBackground = true };
+        thread.Start();
+        return thread.Join(10000);
+    }
+
     [Fact]
     public void A_wrong_password_is_refused()
     {
@@ -63,6 +72,23 @@ public class UploadTests
         var request = new YouTubeRequest(new YouTubeRequestSettings("tests", "", "", "alice", "alice-pass"));
         Assert.Equal("Lake 3", request.Retrieve<Video>(new Uri("https://gdata.youtube.com/feeds/api/users/alice/uploads/" + id)).Title);
         Assert.False(TubeMgr.HttpUpdateVideo("deletedvid1", "Lake", "", "Travel", "", true, false, "alice", "alice-pass"));
+    }
+
+    [Fact]
+    public void Stop_returns_when_no_upload_runs_and_leaves_the_next_upload_reported()
+    {
+        TubeMgr tube = SignedIn();
+        for (int i = 0; i < 2; i++)
+        {
+            tube.upload(Common.Video("sea.mp4"), "Sea", "", "Travel", "", true);
+            TubeMsg msg;
+            do Assert.True(messages.TryTake(out msg, 60000)); while (msg.Type == TubeMsg.MsgType.Uploading);
+            Assert.Equal(TubeMsg.MsgType.Finished, msg.Type);
+            Assert.True(Returns(tube.KillUpload));
+        }
+        var idle = new TubeMgr();
+        Assert.True(Returns(idle.KillUpload));
+        Assert.True(Returns(idle.KillHttpUpload));
     }
 
     [Fact]

@@ -429,9 +429,9 @@ namespace SolvaRex
         private object KillHttpUploadLocker = new object();
         public void KillHttpUpload()
         {
-			// Blocks until an upload thread exists, so calling this with no upload pending waits
-			// indefinitely.
-			while(HttpThread == null)
+			// Waits up to a second for an upload thread to exist; with none, there is nothing to
+			// stop.
+			for (int i = 0; HttpThread == null && i < 10; i++)
 			{
 					Thread.Sleep(100);
 			}
@@ -651,11 +651,14 @@ namespace SolvaRex
         {
             try
             {
-                //UserState is in the process of upload
-                while (ut == null)
+                //UserState is in the process of upload; with none begun within 5 seconds (or
+                //the last one done) there is nothing to cancel
+                for (int i = 0; ut == null && i < 100; i++)
                 {
                     Thread.Sleep(50);
                 }
+                if (ut == null)
+                    return;
 
                 _service.CancelAsync(ut);
                 ut = null;
@@ -804,6 +807,9 @@ namespace SolvaRex
         // called when an asynchronous operation is done
         private void OnDone(object sender, AsyncOperationCompletedEventArgs e)
         {
+            // A finished upload can no longer be killed.
+            if (e.UserState == ut)
+                ut = null;
             if (wasKilled == true)
             {
                 //In case it was a quick form upload. We don't notify them about killing the upload process
