@@ -174,4 +174,15 @@ public class SharingTests
         Assert.True(answers.TryTake(out answer, 30000));
         Assert.Equal("True", answer);
     }
+
+    [Fact]
+    public void A_playlist_of_a_video_the_server_refuses_ends_in_the_failure_answer()
+    {
+        SignIn("alice");
+        var answers = new BlockingCollection<bool>();
+        TubeMgr.CreatePlaylist("Gone " + Guid.NewGuid(), "", new[] { "deletedvid1" }, (title, url, first, status) => answers.Add(status));
+        bool answer;
+        Assert.True(answers.TryTake(out answer, 200000));
+        Assert.False(answer);
+    }
 }

@@ -1254,9 +1254,11 @@ namespace SolvaRex
                 Feed<PlayListMember> oldMembers = request.GetPlaylist(playlist);
                 bool error = false;
                 int i = 0;
+                int retries = 0;
                 // Sends batches of 50. Entries whose status is not 201 are re-queued and sent
-                // again while error is set. Each batch is followed by a 60-second pause.
-                while (error || i < videosForPlaylist.Length)
+                // with the next batch; once all videos are sent, they get one more batch of their
+                // own. Each batch is followed by a 60-second pause.
+                while (i < videosForPlaylist.Length || (error && retries++ < 1))
                 {
                     if (i < videosForPlaylist.Length)
                     {
@@ -1292,6 +1294,9 @@ namespace SolvaRex
                         Thread.Sleep(1000 * 60);
                     }
                 }
+                // Entries refused again end in the failure callback.
+                if (error)
+                    throw new Exception(pml.Count + " videos could not be added to the playlist");
 
                 string newPlaylistID = playlist.Id;
                 // Keeps the text after the last ':' of the Atom id, e.g. "a:b:XYZ" gives "XYZ".
