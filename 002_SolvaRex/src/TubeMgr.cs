@@ -20,7 +20,7 @@ namespace SolvaRex
 {
     /// <summary>
     /// Static state (credentials, service, token, playlist parameters) is shared by every instance,
-    /// so a second TubeMgr rebinds the service and starts another message thread.
+    /// so a second TubeMgr rebinds the service; the one message thread serves them all.
     /// </summary>
     public class TubeMgr
     {
@@ -82,9 +82,14 @@ namespace SolvaRex
                 new AsyncOperationProgressEventHandler(OnProgress);
 
             //create a thread to send messages
-            SendingMessageThread = new Thread(new ThreadStart(thread_SendMessages));
-            // Started once per instance and loops forever, draining the static message queue.
-            SendingMessageThread.Start();
+            if (SendingMessageThread == null)
+            {
+                SendingMessageThread = new Thread(new ThreadStart(thread_SendMessages));
+                // Started by the first instance only; it loops forever, draining the static
+                // message queue, and as a background thread it does not keep the process alive.
+                SendingMessageThread.IsBackground = true;
+                SendingMessageThread.Start();
+            }
         }
 
         /// <summary>
@@ -1001,8 +1006,8 @@ namespace SolvaRex
             }
         }
         /// <summary>
-        /// Each wake sends at most the first queued item. Line 926 then sets the next wait to 2000
-        /// ms, overriding what sendMessages set.
+        /// Each wake sends at most the first queued item. The next wait is then at least 2000 ms,
+        /// keeping the longer wait that sendMessages sets after a failure.
         /// </summary>
         private void thread_SendMessages()
         {
@@ -1012,14 +1017,17 @@ namespace SolvaRex
                 {
                     try
                     {
-                        Monitor.Wait(SendingMessageLocker, Timeout);
+                        // A message queued while this thread was outside the lock was pulsed to no
+                        // one, so the endless wait is skipped while the queue holds one.
+                        if (Timeout != -1 || MessagesQueue.Count == 0)
+                            Monitor.Wait(SendingMessageLocker, Timeout);
                         if (MessagesQueue.Count > 0)
                         {
                             IEnumerator ie = MessagesQueue.GetEnumerator();
                             ie.MoveNext();
                             MessageParams msgPrm = ie.Current as MessageParams;
                             sendMessages(msgPrm);
-                            Timeout = 2000;
+                            Timeout = Math.Max(Timeout, 2000);
                         }
                         else
                             Timeout = -1;
