@@ -1362,9 +1362,10 @@ namespace SolvaRex
                Feed<Playlist> playlists = request.GetPlaylistsFeed(Username);
 
                playlists.AutoPaging = true;
-               // With no playlists the method returns without calling the callback.
+               // With no playlists the callback reports the failure.
                if (playlists.TotalResults == 0)
                {
+                   notifyQuickFormAddToPlaylist(false, "Can't add to playlist: you have no playlists");
                    return;
                }
 
@@ -1448,6 +1449,7 @@ namespace SolvaRex
             catch(Exception e)
             {
                 DebugPrinter.write("Thread_getPlaylists: " + e.StackTrace);
+                notifyUserPlaylistsToQuickForm(null);
             }
         }
 
@@ -1555,13 +1557,18 @@ namespace SolvaRex
             YouTubeQuery query = new YouTubeQuery(uri);
             FriendsFeed feed = request.Service.GetFriends(query);
             contacts = new string[feed.Entries.Count];
+            int counter = 0;
             foreach (FriendsEntry entry in feed.Entries)
             {
-                // Compares against the lowercased username, so only a lowercase name can match.
-                // The method returns true whether or not anything was deleted.
-                if (name == entry.UserName.ToLower())
+                // Names are compared lowercased, so the case of either does not matter. The
+                // method returns true whether or not anything was deleted; the cache keeps the
+                // other names.
+                if (name.ToLower() == entry.UserName.ToLower())
                     entry.Delete();
+                else
+                    contacts[counter++] = entry.UserName;
             }
+            Array.Resize(ref contacts, counter);
             return true;
         }
 
