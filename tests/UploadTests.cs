@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -7,6 +8,7 @@ using System.Net;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Google.YouTube;
 using SolvaRex;
 using Xunit;
 
@@ -44,12 +46,52 @@ public class UploadTests
         return status;
     }
 
+    /// <summary>Runs the call on a thread of its own; true when it returns within 10 seconds.</summary>
+    static bool Returns(Action call)
+    {
+        var thread = new Thread(() => call()) { IsBackground = true };
+        thread.Start();
+        return thread.Join(10000);
+    }
+
     [Fact]
     public void A_wrong_password_is_refused()
     {
         new TubeMgr();
         Assert.False(TubeMgr.login("alice", "wrong"));
         Assert.True(TubeMgr.login("alice", "alice-pass"));
+        TubeMgr.logout();
+        Assert.False(TubeMgr.login("alice", "wrong"));
+        Assert.False(TubeMgr.login("alice", "wrong"));
+    }
+
+    [Fact]
+    public void Updated_details_reach_the_server_and_a_refused_update_fails()
+    {
+        TubeMgr tube = SignedIn();
+        string id = Upload(tube, Common.Video("lake.mp4"));
+        for (int i = 1; i <= 3; i++)
+            Assert.True(TubeMgr.HttpUpdateVideo(id, "Lake " + i, "", "Travel", "", true, false, "alice", "alice-pass"));
+        var request = new YouTubeRequest(new YouTubeRequestSettings("tests", "", "", "alice", "alice-pass"));
+        Assert.Equal("Lake 3", request.Retrieve<Video>(new Uri("https://gdata.youtube.com/feeds/api/users/alice/uploads/" + id)).Title);
+        Assert.False(TubeMgr.HttpUpdateVideo("deletedvid1", "Lake", "", "Travel", "", true, false, "alice", "alice-pass"));
+    }
+
+    [Fact]
+    public void Stop_returns_when_no_upload_runs_and_leaves_the_next_upload_reported()
+    {
+        TubeMgr tube = SignedIn();
+        for (int i = 0; i < 2; i++)
+        {
+            tube.upload(Common.Video("sea.mp4"), "Sea", "", "Travel", "", true);
+            TubeMsg msg;
+            do Assert.True(messages.TryTake(out msg, 60000)); while (msg.Type == TubeMsg.MsgType.Uploading);
+            Assert.Equal(TubeMsg.MsgType.Finished, msg.Type);
+            Assert.True(Returns(tube.KillUpload));
+        }
+        var idle = new TubeMgr();
+        Assert.True(Returns(idle.KillUpload));
+        Assert.True(Returns(idle.KillHttpUpload));
     }
 
     [Fact]

@@ -20,7 +20,7 @@ namespace SolvaRex
 {
     /// <summary>
     /// Static state (credentials, service, token, playlist parameters) is shared by every instance,
-    /// so a second TubeMgr rebinds the service and starts another message thread.
+    /// so a second TubeMgr rebinds the service; the one message thread serves them all.
     /// </summary>
     public class TubeMgr
     {
@@ -82,9 +82,14 @@ namespace SolvaRex
                 new AsyncOperationProgressEventHandler(OnProgress);
 
             //create a thread to send messages
-            SendingMessageThread = new Thread(new ThreadStart(thread_SendMessages));
-            // Started once per instance and loops forever, draining the static message queue.
-            SendingMessageThread.Start();
+            if (SendingMessageThread == null)
+            {
+                SendingMessageThread = new Thread(new ThreadStart(thread_SendMessages));
+                // Started by the first instance only; it loops forever, draining the static
+                // message queue, and as a background thread it does not keep the process alive.
+                SendingMessageThread.IsBackground = true;
+                SendingMessageThread.Start();
+            }
         }
 
         /// <summary>
@@ -99,6 +104,8 @@ namespace SolvaRex
                 UploadContext cookie = new UploadContext(serverUri);
                 cookie.request.Timeout = 3000;
                 cookie.Request.GetRequestStream();
+                // Nothing is sent; aborting frees the connection for the next check.
+                cookie.Request.Abort();
                 return true;
             }
             catch (Exception)
@@ -355,6 +362,9 @@ namespace SolvaRex
                     string status = cookie.PercentComplete.ToString();
                 }
 
+                // Closing the stream ends the body; a refused update throws in GetResponse.
+                cookie.RequestStream.Close();
+                cookie.Request.GetResponse().Close();
                 return true;
             }
             catch (Exception ex)
@@ -424,9 +434,9 @@ namespace SolvaRex
         private object KillHttpUploadLocker = new object();
         public void KillHttpUpload()
         {
-			// Blocks until an upload thread exists, so calling this with no upload pending waits
-			// indefinitely.
-			while(HttpThread == null)
+			// Waits up to a second for an upload thread to exist; with none, there is nothing to
+			// stop.
+			for (int i = 0; HttpThread == null && i < 10; i++)
 			{
 					Thread.Sleep(100);
 			}
@@ -585,6 +595,8 @@ namespace SolvaRex
                     _service.AsyncOperationCompleted += new AsyncOperationCompletedEventHandler(OnDone);
                     _service.AsyncOperationProgress += new AsyncOperationProgressEventHandler(OnProgress);
 
+                    // Without a token login signs in again, giving the new service the credentials.
+                    _tok = null;
                     login(_username, _password);
 
                     videoFeed = _service.Query(query);
@@ -644,11 +656,14 @@ namespace SolvaRex
         {
             try
             {
-                //UserState is in the process of upload
-                while (ut == null)
+                //UserState is in the process of upload; with none begun within 5 seconds (or
+                //the last one done) there is nothing to cancel
+                for (int i = 0; ut == null && i < 100; i++)
                 {
                     Thread.Sleep(50);
                 }
+                if (ut == null)
+                    return;
 
                 _service.CancelAsync(ut);
                 ut = null;
@@ -682,6 +697,8 @@ namespace SolvaRex
 
             _password = password;
             _username = username;
+            // The old token belongs to the old credentials; a failed sign-in must not keep it.
+            _tok = null;
 
             _service.setUserCredentials(_username, _password);
             try
@@ -723,8 +740,8 @@ namespace SolvaRex
 
         public static void logout()
         {
-            // Logging in with empty credentials replaces the stored ones; the flag is then forced
-            // false whatever login returned.
+            // Logging in with empty credentials replaces the stored ones and drops the token; the
+            // flag is then forced false whatever login returned.
             login("", "");
             _loggedIn = false;
         }
@@ -795,6 +812,9 @@ namespace SolvaRex
         // called when an asynchronous operation is done
         private void OnDone(object sender, AsyncOperationCompletedEventArgs e)
         {
+            // A finished upload can no longer be killed.
+            if (e.UserState == ut)
+                ut = null;
             if (wasKilled == true)
             {
                 //In case it was a quick form upload. We don't notify them about killing the upload process
@@ -986,8 +1006,8 @@ namespace SolvaRex
             }
         }
         /// <summary>
-        /// Each wake sends at most the first queued item. Line 926 then sets the next wait to 2000
-        /// ms, overriding what sendMessages set.
+        /// Each wake sends at most the first queued item. The next wait is then at least 2000 ms,
+        /// keeping the longer wait that sendMessages sets after a failure.
         /// </summary>
         private void thread_SendMessages()
         {
@@ -997,14 +1017,17 @@ namespace SolvaRex
                 {
                     try
                     {
-                        Monitor.Wait(SendingMessageLocker, Timeout);
+                        // A message queued while this thread was outside the lock was pulsed to no
+                        // one, so the endless wait is skipped while the queue holds one.
+                        if (Timeout != -1 || MessagesQueue.Count == 0)
+                            Monitor.Wait(SendingMessageLocker, Timeout);
                         if (MessagesQueue.Count > 0)
                         {
                             IEnumerator ie = MessagesQueue.GetEnumerator();
                             ie.MoveNext();
                             MessageParams msgPrm = ie.Current as MessageParams;
                             sendMessages(msgPrm);
-                            Timeout = 2000;
+                            Timeout = Math.Max(Timeout, 2000);
                         }
                         else
                             Timeout = -1;
@@ -1239,9 +1262,11 @@ namespace SolvaRex
                 Feed<PlayListMember> oldMembers = request.GetPlaylist(playlist);
                 bool error = false;
                 int i = 0;
+                int retries = 0;
                 // Sends batches of 50. Entries whose status is not 201 are re-queued and sent
-                // again while error is set. Each batch is followed by a 60-second pause.
-                while (error || i < videosForPlaylist.Length)
+                // with the next batch; once all videos are sent, they get one more batch of their
+                // own. Each batch is followed by a 60-second pause.
+                while (i < videosForPlaylist.Length || (error && retries++ < 1))
                 {
                     if (i < videosForPlaylist.Length)
                     {
@@ -1277,6 +1302,9 @@ namespace SolvaRex
                         Thread.Sleep(1000 * 60);
                     }
                 }
+                // Entries refused again end in the failure callback.
+                if (error)
+                    throw new Exception(pml.Count + " videos could not be added to the playlist");
 
                 string newPlaylistID = playlist.Id;
                 // Keeps the text after the last ':' of the Atom id, e.g. "a:b:XYZ" gives "XYZ".
@@ -1334,9 +1362,10 @@ namespace SolvaRex
                Feed<Playlist> playlists = request.GetPlaylistsFeed(Username);
 
                playlists.AutoPaging = true;
-               // With no playlists the method returns without calling the callback.
+               // With no playlists the callback reports the failure.
                if (playlists.TotalResults == 0)
                {
+                   notifyQuickFormAddToPlaylist(false, "Can't add to playlist: you have no playlists");
                    return;
                }
 
@@ -1420,6 +1449,7 @@ namespace SolvaRex
             catch(Exception e)
             {
                 DebugPrinter.write("Thread_getPlaylists: " + e.StackTrace);
+                notifyUserPlaylistsToQuickForm(null);
             }
         }
 
@@ -1527,13 +1557,18 @@ namespace SolvaRex
             YouTubeQuery query = new YouTubeQuery(uri);
             FriendsFeed feed = request.Service.GetFriends(query);
             contacts = new string[feed.Entries.Count];
+            int counter = 0;
             foreach (FriendsEntry entry in feed.Entries)
             {
-                // Compares against the lowercased username, so only a lowercase name can match.
-                // The method returns true whether or not anything was deleted.
-                if (name == entry.UserName.ToLower())
+                // Names are compared lowercased, so the case of either does not matter. The
+                // method returns true whether or not anything was deleted; the cache keeps the
+                // other names.
+                if (name.ToLower() == entry.UserName.ToLower())
                     entry.Delete();
+                else
+                    contacts[counter++] = entry.UserName;
             }
+            Array.Resize(ref contacts, counter);
             return true;
         }
 
