@@ -220,16 +220,16 @@ namespace SolvaRex
             {
                 string movieInfo = UploaderMovies[i].ToString();
 
-                string[] parts = movieInfo.Split(new Char[] { '|' });
+                string[] parts = Array.ConvertAll(movieInfo.Split(new Char[] { '|' }), Uri.UnescapeDataString);
 
-                string filePath = Uri.UnescapeDataString(parts[0]);
+                string filePath = parts[0];
                 // The prefix is stripped so the restored title does not carry it.
-                string title = Uri.UnescapeDataString(parts[1]).Replace("(Compress file) ", "");
-                string tags = Uri.UnescapeDataString(parts[2]);
-                string description = Uri.UnescapeDataString(parts[3]);
-                string category = Uri.UnescapeDataString(parts[4]);
-                string username = Uri.UnescapeDataString(parts[5]);
-                string password = Uri.UnescapeDataString(parts[6]);
+                string title = parts[1].Replace("(Compress file) ", "");
+                string tags = parts[2];
+                string description = parts[3];
+                string category = parts[4];
+                string username = parts[5];
+                string password = parts[6];
                 bool split = Convert.ToBoolean(parts[7]);
                 bool encodeMovie = Convert.ToBoolean(parts[8]);
 
@@ -260,15 +260,15 @@ namespace SolvaRex
             {
                 string movieInfo = DoneMovies[i].ToString();
 
-                string[] parts = movieInfo.Split(new Char[] { '|' });
+                string[] parts = Array.ConvertAll(movieInfo.Split(new Char[] { '|' }), Uri.UnescapeDataString);
 
-                string url = Uri.UnescapeDataString(parts[0]);
-                string title = Uri.UnescapeDataString(parts[1]).Replace("(Compress file) ", "");
-                string tags = Uri.UnescapeDataString(parts[2]);
-                string description = Uri.UnescapeDataString(parts[3]);
-                string category = Uri.UnescapeDataString(parts[4]);
-                string username = Uri.UnescapeDataString(parts[5]);
-                string password = Uri.UnescapeDataString(parts[6]);
+                string url = parts[0];
+                string title = parts[1].Replace("(Compress file) ", "");
+                string tags = parts[2];
+                string description = parts[3];
+                string category = parts[4];
+                string username = parts[5];
+                string password = parts[6];
 
                 // The path is a placeholder; this panel only carries metadata for the finished
                 // entry.
