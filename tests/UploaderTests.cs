@@ -179,4 +179,32 @@ public class UploaderTests
         Assert.False(File.Exists(Path.Combine(Common.AppData, CrashManager.FileName)));
         Assert.Equal(new[] { "alice", "alice-pass" }, FileEncryptor.Read("login.dat"));
     }
+
+    [Fact]
+    public void When_opening_an_uploaded_video_fails_and_the_windows_close_the_program_ends()
+    {
+        Common.Settings("CheckNewVersion False");
+        FileEncryptor.Write("login.dat", new[] { "alice", "alice-pass" });
+        FileEncryptor.Write(CrashManager.FileName, new[] { "vid1|Lake|||Travel|alice|alice-pass" });
+        var psi = new ProcessStartInfo("mono", "SolvaRex.exe") { UseShellExecute = false, WorkingDirectory = Path.Combine(Common.Top, "bin") };
+        psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+        using (var solvaRex = Process.Start(psi))
+        {
+            // Yes recovers the uploaded video; a click on its thumbnail (in the centred window)
+            // opens its link, which Mono's shell execute cannot, and the window thread ends.
+            string yes = "eval $(xdotool search --sync --name 'SolvaRex Recovery' getwindowgeometry --shell | head -5); " +
+                         "xdotool mousemove $((X+157)) $((Y+64)) click 1";
+            Process.Start("sh", "-c \"" + yes + "\"").WaitForExit(60000);
+            Thread.Sleep(3000);
+            for (int i = 0; i < 10 && !solvaRex.HasExited; i++)
+            {
+                Process.Start("sh", "-c \"xdotool mousemove 423 580 click 1\"").WaitForExit(30000);
+                solvaRex.WaitForExit(3000);
+            }
+            bool ended = solvaRex.HasExited;
+            if (!ended) solvaRex.Kill();
+            Assert.True(ended);
+        }
+        File.Delete(Path.Combine(Common.AppData, CrashManager.FileName));
+    }
 }

@@ -427,12 +427,15 @@ namespace SolvaRex
 				notifyQuickForm = new NotifyQuickForm(myQuickForm.getPercentageFromMgr);
 				
 				conversionLogicThread = new Thread(new ThreadStart(thread_CoversionLogic));
+				conversionLogicThread.IsBackground = true;
 				conversionLogicThread.Start();
 				
 				uploadLogicThread = new Thread(new ThreadStart(thread_UploadLogic));
+				uploadLogicThread.IsBackground = true;
 				uploadLogicThread.Start();
 				
 				checkStatusThread = new Thread(new ThreadStart(thread_CheckStatus));
+				checkStatusThread.IsBackground = true;
 				checkStatusThread.Start();
 
 				WMPFormManager = new AUAForm();
@@ -1244,7 +1247,7 @@ namespace SolvaRex
 				}
 
 				// Environment.Exit ends the process, including the endless worker loops, which are
-				// foreground threads.
+				// background threads.
 				Environment.Exit(0);
 			}
 			catch (Exception e)

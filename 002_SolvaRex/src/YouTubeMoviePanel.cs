@@ -131,6 +131,7 @@ namespace SolvaRex
             if (YouTubeMoviePanel.ThumbnailsThread.ThreadState == ThreadState.Unstarted)
             {
                 YouTubeMoviePanel.ThumbnailsThread.Priority = ThreadPriority.Highest;
+                YouTubeMoviePanel.ThumbnailsThread.IsBackground = true;
                 YouTubeMoviePanel.ThumbnailsThread.Start();
             }
             
@@ -148,6 +149,7 @@ namespace SolvaRex
             if (YouTubeMoviePanel.AutoSendThread.ThreadState == ThreadState.Unstarted)
             {
                 YouTubeMoviePanel.AutoSendThread.Priority = ThreadPriority.Highest;
+                YouTubeMoviePanel.AutoSendThread.IsBackground = true;
                 YouTubeMoviePanel.AutoSendThread.Start();
             }
 
