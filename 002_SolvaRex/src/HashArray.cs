@@ -53,9 +53,12 @@ namespace SolvaRex
 
 	{
 
-	// Removes the first list element equal to the value, which can be a different entry if two
-	// keys share an equal value.
-	base.Remove(myHash[key]);
+	// Removes the list entry that is this key's own value object, not an equal value of another key.
+	int index = 0;
+
+	while (!ReferenceEquals(base[index], myHash[key])) index++;
+
+	base.RemoveAt(index);
 
 	myHash.Remove(key);
 
