@@ -32,9 +32,9 @@ public class AssistantTests
         Common.Set(manager, "ffmpegConverter", ffmpeg);
         Common.Set(manager, "MoviePool", new Hashtable());
         Common.Set(manager, "MovieFromWMPWaiting", new Hashtable());
-        assistant.notifyQuickAddMovieCallbak = manager.addMovie;
-        assistant.notifyAddMovieCallbak = manager.wmpAddMovieDetailedForm;
-        assistant.notifyGetMovieLengthCallbak = ffmpeg.getDuration;
+        assistant.notifyQuickAddMovieCallback = manager.addMovie;
+        assistant.notifyAddMovieCallback = manager.wmpAddMovieDetailedForm;
+        assistant.notifyGetMovieLengthCallback = ffmpeg.getDuration;
         Control panels = Common.Child(quickForm, "panelUploading");
         ConfigManager.AutoOpenSolvaRex = false;
         try

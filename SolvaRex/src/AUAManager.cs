@@ -10,9 +10,9 @@ namespace SolvaRex
     {
         public delegate void notifyUploadQueueMgr(string FullPath);
         public delegate int notifyUploadQueueMgrReturnInt(string FullPath);
-        public notifyUploadQueueMgr notifyQuickAddMovieCallbak;
-        public notifyUploadQueueMgr notifyAddMovieCallbak;
-        public notifyUploadQueueMgrReturnInt notifyGetMovieLengthCallbak;
+        public notifyUploadQueueMgr notifyQuickAddMovieCallback;
+        public notifyUploadQueueMgr notifyAddMovieCallback;
+        public notifyUploadQueueMgrReturnInt notifyGetMovieLengthCallback;
 
         private ArrayList movies = new ArrayList();
 
@@ -28,7 +28,7 @@ namespace SolvaRex
         {
             if (ConfigManager.WMPAutoSend)
             {
-                notifyQuickAddMovieCallbak(FullPath);
+                notifyQuickAddMovieCallback(FullPath);
                 return true;
             }
             if (movies.Contains(FullPath))
@@ -41,7 +41,7 @@ namespace SolvaRex
         {
             AUAForm form = new AUAForm();
             foreach (string movie in movies)
-                form.AddMovie(movie, notifyGetMovieLengthCallbak(movie));
+                form.AddMovie(movie, notifyGetMovieLengthCallback(movie));
             form.notifyUploadCallback = new AUAForm.notifyAUAManager(Upload);
             form.notifyUploadWithDetailsCallback = new AUAForm.notifyAUAManager(UploadWithDetails);
             form.notifyRemoveCallback = new AUAForm.notifyAUAManager(Remove);
@@ -56,13 +56,13 @@ namespace SolvaRex
         private void Upload(string FullPath)
         {
             movies.Remove(FullPath);
-            notifyQuickAddMovieCallbak(FullPath);
+            notifyQuickAddMovieCallback(FullPath);
         }
 
         private void UploadWithDetails(string FullPath)
         {
             movies.Remove(FullPath);
-            notifyAddMovieCallbak(FullPath);
+            notifyAddMovieCallback(FullPath);
         }
 
         private void Remove(string FullPath)

@@ -98,7 +98,7 @@ namespace SolvaRex
 
                         Monitor.PulseAll(HashTableLocker);
 
-                        String[] strRestarts = new String[ContactsHash.Count];
+                        String[] strContacts = new String[ContactsHash.Count];
                         IDictionaryEnumerator id = ContactsHash.GetEnumerator();
 
                         for (int i = 0; id.MoveNext(); i++) {
@@ -106,10 +106,10 @@ namespace SolvaRex
                             // Saved line format is "Username Name Type AutoSend Password",
                             // separated by spaces. init splits on ' ' into at most five fields, so
                             // only the password may contain a space.
-                            strRestarts[i] = c.Username + " " + c.Name + " " + c.Type + " " + c.AutoSend + " " + c.Password;
+                            strContacts[i] = c.Username + " " + c.Name + " " + c.Type + " " + c.AutoSend + " " + c.Password;
                         }
 
-                        FileEncryptor.Write("contacts.dat", strRestarts);
+                        FileEncryptor.Write("contacts.dat", strContacts);
                     }
                 }
             }
@@ -129,10 +129,10 @@ namespace SolvaRex
             Contact.contactsToDelete = contactsToDelete;
             notifyDeleteContactStatus = callback;
 
-            new Thread(Thread_RevmoveContacts).Start();
+            new Thread(Thread_RemoveContacts).Start();
         }
 
-        private static void Thread_RevmoveContacts() {
+        private static void Thread_RemoveContacts() {
             for (int i = 0; i < contactsToDelete.Count; i++) {
                 Contact c = contactsToDelete[i] as Contact;
                 c.RemoveContact();
@@ -159,15 +159,15 @@ namespace SolvaRex
                     if (bStatus) {
                         ContactsHash.Remove(Username + Name + Type);
 
-                        String[] strRestarts = new String[ContactsHash.Count];
+                        String[] strContacts = new String[ContactsHash.Count];
                         IDictionaryEnumerator id = ContactsHash.GetEnumerator();
 
                         for (int i = 0; id.MoveNext(); i++) {
                             Contact c = id.Value as Contact;
-                            strRestarts[i] = c.Username + " " + c.Name + " " + c.Type + " " + c.AutoSend + " " + c.Password;
+                            strContacts[i] = c.Username + " " + c.Name + " " + c.Type + " " + c.AutoSend + " " + c.Password;
                         }
 
-                        FileEncryptor.Write("contacts.dat", strRestarts);
+                        FileEncryptor.Write("contacts.dat", strContacts);
                     }
                 }
 
@@ -193,15 +193,15 @@ namespace SolvaRex
                     c.AutoSend = AutoSend;
                     ContactsHash.Add(Username + Name + Type, c);
 
-                    String[] strRestarts = new String[ContactsHash.Count];
+                    String[] strContacts = new String[ContactsHash.Count];
                     IDictionaryEnumerator id = ContactsHash.GetEnumerator();
 
                     for (int i = 0; id.MoveNext(); i++) {
                         c = id.Value as Contact;
-                        strRestarts[i] = c.Username + " " + c.Name + " " + c.Type + " " + c.AutoSend + " " + c.Password;
+                        strContacts[i] = c.Username + " " + c.Name + " " + c.Type + " " + c.AutoSend + " " + c.Password;
                     }
 
-                    FileEncryptor.Write("contacts.dat", strRestarts);
+                    FileEncryptor.Write("contacts.dat", strContacts);
                 }
 
                 Monitor.PulseAll(HashTableLocker);
@@ -233,15 +233,15 @@ namespace SolvaRex
             if (strSavedContacts != null) {
                 
                 foreach (String strSavedContact in strSavedContacts) {
-                    String[] strRestartValues = strSavedContact.Split(new Char[] { ' ' }, 5);
-                    String Username = strRestartValues[0];
-                    String Name = strRestartValues[1];
-                    Contact.Types Type = (Contact.Types)Enum.Parse(typeof(Contact.Types), strRestartValues[2]);
-                    Boolean AutoSend = Convert.ToBoolean(strRestartValues[3]);
+                    String[] strContactValues = strSavedContact.Split(new Char[] { ' ' }, 5);
+                    String Username = strContactValues[0];
+                    String Name = strContactValues[1];
+                    Contact.Types Type = (Contact.Types)Enum.Parse(typeof(Contact.Types), strContactValues[2]);
+                    Boolean AutoSend = Convert.ToBoolean(strContactValues[3]);
                     String Password = "";
                     // A line with only four fields has no password and loads with an empty one.
-                    if (strRestartValues.Length == 5)
-                        Password = strRestartValues[4];
+                    if (strContactValues.Length == 5)
+                        Password = strContactValues[4];
 
                     Contact record = new Contact(Name, Type, AutoSend, Password, Username);
                     String key = record.Username + record.Name + record.Type;

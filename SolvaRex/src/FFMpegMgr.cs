@@ -14,7 +14,7 @@ namespace SolvaRex
         public delegate void NotifyUploadMgrDelegate(FFMpegMsg msg);
 
         public static string _pathConvertFile    = @"""" + Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\SolvaRex\data\";
-        public static string _PATCH_pathConvertFile =  Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\SolvaRex\data\";
+        public static string _pathConvertFileUnquoted =  Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\SolvaRex\data\";
 
         public NotifyUploadMgrDelegate notifyCallback;
 
@@ -52,13 +52,13 @@ namespace SolvaRex
                 _videoName = movieParams.FileName;
                 _videoName = _videoName.Remove(_videoName.LastIndexOf('.'));
 
-                String FilePath = _PATCH_pathConvertFile + _videoName + ".flv";
+                String FilePath = _pathConvertFileUnquoted + _videoName + ".flv";
                 String newVideoName = _videoName;
                 int i = 1;
                 while (File.Exists(FilePath))
                 {
                     newVideoName = _videoName + "_" + i;
-                    FilePath = _PATCH_pathConvertFile + newVideoName + ".flv";
+                    FilePath = _pathConvertFileUnquoted + newVideoName + ".flv";
                     i++;
                 }
                 _videoName = newVideoName;
@@ -83,10 +83,10 @@ namespace SolvaRex
         public int getDuration(string path)
         {
             Process p = new Process();
-            string pathOriginalV_m = @"""" + path + @"""";
+            string pathOriginalVideo = @"""" + path + @"""";
 
             p.StartInfo.FileName = _FFMpegPath + "ffmpeg.exe";
-            p.StartInfo.Arguments = " -i " + pathOriginalV_m;
+            p.StartInfo.Arguments = " -i " + pathOriginalVideo;
 
             p.StartInfo.UseShellExecute = false;
             p.StartInfo.RedirectStandardError = true;
@@ -266,7 +266,7 @@ namespace SolvaRex
                 FFMpegMsg msg = new FFMpegMsg();
                 Process p = sender as Process;
 
-                string flvFileFullPath = _PATCH_pathConvertFile + _videoName + ".flv";
+                string flvFileFullPath = _pathConvertFileUnquoted + _videoName + ".flv";
 
                 Boolean bErrorTheLengthOfFileIsZero = false;
                 if (!File.Exists(flvFileFullPath))
@@ -276,11 +276,11 @@ namespace SolvaRex
                 else
                 {
                     //Open the stream and read it back.
-                    long lenth = 0;
+                    long length = 0;
                     try
                     {
                         System.IO.FileStream fs = new System.IO.FileStream(flvFileFullPath, System.IO.FileMode.Open);
-                        lenth = fs.Length;
+                        length = fs.Length;
                         fs.Close();
                     }
                     catch (System.IO.IOException err)
@@ -288,7 +288,7 @@ namespace SolvaRex
                         string err_msg = err.ToString();
                     }
 
-                    if (lenth == 0) bErrorTheLengthOfFileIsZero = true;
+                    if (length == 0) bErrorTheLengthOfFileIsZero = true;
                 }
 
                 if (bErrorTheLengthOfFileIsZero)
@@ -393,7 +393,7 @@ namespace SolvaRex
                     _process.Kill();
 
                 //Erase not completed file
-                string flvFileFullPath = _PATCH_pathConvertFile + _videoName + ".flv";
+                string flvFileFullPath = _pathConvertFileUnquoted + _videoName + ".flv";
                 if (File.Exists(flvFileFullPath))
                 {                    
                     Thread.Sleep(500);

@@ -39,7 +39,7 @@ namespace SolvaRex
             this.radioShare = new System.Windows.Forms.RadioButton();
             this.label5 = new System.Windows.Forms.Label();
             this.buttonSave_category = new System.Windows.Forms.Button();
-            this.buttonSave_pricacy = new System.Windows.Forms.Button();
+            this.buttonSave_privacy = new System.Windows.Forms.Button();
             this.buttonSave_tags = new System.Windows.Forms.Button();
             this.label4 = new System.Windows.Forms.Label();
             this.label7 = new System.Windows.Forms.Label();
@@ -132,7 +132,7 @@ namespace SolvaRex
             this.checkBoxUseFFMpeg.TabIndex = 26;
             this.checkBoxUseFFMpeg.Text = "Use FFMpeg to compress videos";
             this.checkBoxUseFFMpeg.UseVisualStyleBackColor = false;
-            this.checkBoxUseFFMpeg.Click += new System.EventHandler(this.checkBoxDontEncode_Click);
+            this.checkBoxUseFFMpeg.Click += new System.EventHandler(this.checkBoxUseFFMpeg_Click);
             // 
             // label3
             // 
@@ -241,7 +241,7 @@ namespace SolvaRex
             this.groupBox1.Controls.Add(this.labelDescriptionLength);
             this.groupBox1.Controls.Add(this.labelTitleLength);
             this.groupBox1.Controls.Add(this.buttonSave_category);
-            this.groupBox1.Controls.Add(this.buttonSave_pricacy);
+            this.groupBox1.Controls.Add(this.buttonSave_privacy);
             this.groupBox1.Controls.Add(this.buttonSave_tags);
             this.groupBox1.Controls.Add(this.label4);
             this.groupBox1.Controls.Add(this.label7);
@@ -318,21 +318,21 @@ namespace SolvaRex
             this.buttonSave_category.TabStop = false;
             this.toolTip1.SetToolTip(this.buttonSave_category, "Save category as default");
             this.buttonSave_category.UseVisualStyleBackColor = true;
-            this.buttonSave_category.Click += new System.EventHandler(this.buttonSaveCategoy_Click);
+            this.buttonSave_category.Click += new System.EventHandler(this.buttonSaveCategory_Click);
             // 
-            // buttonSave_pricacy
+            // buttonSave_privacy
             // 
-            this.buttonSave_pricacy.BackgroundImage = global::SolvaRex.Properties.Resources.save;
-            this.buttonSave_pricacy.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
-            this.buttonSave_pricacy.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
-            this.buttonSave_pricacy.Location = new System.Drawing.Point(487, 261);
-            this.buttonSave_pricacy.Name = "buttonSave_pricacy";
-            this.buttonSave_pricacy.Size = new System.Drawing.Size(20, 20);
-            this.buttonSave_pricacy.TabIndex = 29;
-            this.buttonSave_pricacy.TabStop = false;
-            this.toolTip1.SetToolTip(this.buttonSave_pricacy, "Save privacy options as default");
-            this.buttonSave_pricacy.UseVisualStyleBackColor = true;
-            this.buttonSave_pricacy.Click += new System.EventHandler(this.buttonSavePricacy_Click);
+            this.buttonSave_privacy.BackgroundImage = global::SolvaRex.Properties.Resources.save;
+            this.buttonSave_privacy.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
+            this.buttonSave_privacy.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
+            this.buttonSave_privacy.Location = new System.Drawing.Point(487, 261);
+            this.buttonSave_privacy.Name = "buttonSave_privacy";
+            this.buttonSave_privacy.Size = new System.Drawing.Size(20, 20);
+            this.buttonSave_privacy.TabIndex = 29;
+            this.buttonSave_privacy.TabStop = false;
+            this.toolTip1.SetToolTip(this.buttonSave_privacy, "Save privacy options as default");
+            this.buttonSave_privacy.UseVisualStyleBackColor = true;
+            this.buttonSave_privacy.Click += new System.EventHandler(this.buttonSavePrivacy_Click);
             // 
             // buttonSave_tags
             // 
@@ -550,7 +550,7 @@ namespace SolvaRex
         private System.Windows.Forms.Label label5;
         private System.Windows.Forms.RadioButton radioPrivate;
         private System.Windows.Forms.RadioButton radioShare;
-        private System.Windows.Forms.Button buttonSave_pricacy;
+        private System.Windows.Forms.Button buttonSave_privacy;
         public System.Windows.Forms.Label label6;
         private System.Windows.Forms.Button buttonSavePrefs;
         public System.Windows.Forms.Button buttonAcceptOrUpdate;

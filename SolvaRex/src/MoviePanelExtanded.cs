@@ -236,7 +236,7 @@ namespace SolvaRex
         }
         #endregion
 
-        private void checkBoxDontEncode_Click(object sender, EventArgs e)
+        private void checkBoxUseFFMpeg_Click(object sender, EventArgs e)
         {
             if (checkBoxUseFFMpeg.Checked)
                 labelFileName.Text = "(Compress file) " + labelFileName.Text;
@@ -333,7 +333,7 @@ namespace SolvaRex
                 richTextTitle.Text = richTextTitle.Text.Substring(0, richTextTitle.MaxLength); 
         }
 
-        private void buttonSaveCategoy_Click(object sender, EventArgs e)
+        private void buttonSaveCategory_Click(object sender, EventArgs e)
         {
             // Category is already cut to its first word by the combo handler, so this only matters
             // if it was set some other way.
@@ -351,7 +351,7 @@ namespace SolvaRex
             ConfigManager.SaveToFile();
         }
 
-        private void buttonSavePricacy_Click(object sender, EventArgs e)
+        private void buttonSavePrivacy_Click(object sender, EventArgs e)
         {
             ConfigManager.Share = Share;
             ConfigManager.Unlisted = Unlisted;
@@ -361,9 +361,8 @@ namespace SolvaRex
         private void buttonSaveCategory_MouseHover(object sender, EventArgs e)
         {
             Button b = sender as Button;
-            // The tooltip names the preference by cutting "buttonSave_" from the button's name
-            // (the privacy button's name is misspelt "pricacy").
-            string category = b.Name.Replace("buttonSave_", "").Replace("pricacy", "privacy");
+            // The tooltip names the preference by cutting "buttonSave_" from the button's name.
+            string category = b.Name.Replace("buttonSave_", "");
             string msg = "Save " + category + " for\r\nfuture movies";
             toolTip1.Show(msg, b, b.Width / 2, b.Height - 50);
         }
@@ -397,7 +396,7 @@ namespace SolvaRex
         private void richTextTitle_TextChanged(object sender, EventArgs e)
         {
             RichTextBox rb = sender as RichTextBox;
-            rb.Font = new Font("arial", 9);
+            rb.Font = new Font("arial", (float)9);
             labelTitleLength.Text = "(" + richTextTitle.Text.Length + "/" + richTextTitle.MaxLength + ")";
             labelDescriptionLength.Text = "(" + richTextDescription.Text.Length + "/" + richTextDescription.MaxLength + ")";
         }

@@ -15,7 +15,7 @@ namespace SolvaRex
 
         public delegate void notifyUploadMgr(MoviePanel moviePanel);
         public delegate void notifyUploadMgrAddFile(string FullPath);
-        public notifyUploadMgr notifyFileToUploadCallbak;
+        public notifyUploadMgr notifyFileToUploadCallback;
         public notifyUploadMgr notifyFileToStopCallback;
         public notifyUploadMgr notifyFileToRemoveCallback;
         public notifyUploadMgrAddFile notifyFilesToAddCallback;
@@ -435,7 +435,7 @@ namespace SolvaRex
         private void UploadMovie(MoviePanel moviePanel)
         {
             CrashManager.AddMovieForUpload(moviePanel);
-            notifyFileToUploadCallbak(moviePanel);
+            notifyFileToUploadCallback(moviePanel);
         }
 
         private void StopMovie(MoviePanel moviePanel)
@@ -491,7 +491,7 @@ namespace SolvaRex
 
         private void AddTubePanel(YouTubeMoviePanel tubePanel)
         {
-            tubePanel.notifyPanelToRemoveCallbak = new YouTubeMoviePanel.notifyQuickForm(RemoveTubePanel);
+            tubePanel.notifyPanelToRemoveCallback = new YouTubeMoviePanel.notifyQuickForm(RemoveTubePanel);
             tubePanel.notifyAddMeToPlaylistCallback = new YouTubeMoviePanel.notifyQuickForm(AddToPlaylists);
             tubePanel.notifyRemoveFromPlaylistCallback = new YouTubeMoviePanel.notifyQuickForm(RemoveFromPlaylist);
             tubePanel.notifyNewPlaylistPositionCallback = new YouTubeMoviePanel.notifyQuickFormPlaylistPosition(NewPlaylistPosition);

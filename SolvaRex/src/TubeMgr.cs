@@ -1226,8 +1226,8 @@ namespace SolvaRex
             PlaylistDescription = Description;
             videosForPlaylist = videos;
 
-            Thread createPlDelegate = new Thread(CreatePlaylist);
-            createPlDelegate.Start();
+            Thread createPlaylistThread = new Thread(CreatePlaylist);
+            createPlaylistThread.Start();
         }
 
         private static void CreatePlaylist()
@@ -1337,8 +1337,8 @@ namespace SolvaRex
             notifyQuickFormAddToPlaylist = callback;
             TubeMgr.PlaylistTitles = PlaylistTitles;
             videosForPlaylist = videos;
-            Thread addToPlaylistDelegate = new Thread(Thread_addToPlayList);
-            addToPlaylistDelegate.Start();
+            Thread addToPlaylistThread = new Thread(Thread_addToPlayList);
+            addToPlaylistThread.Start();
         }
 
 

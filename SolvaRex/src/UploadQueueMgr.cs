@@ -80,7 +80,7 @@ namespace SolvaRex
 			public string username;  //Artificial way to pull in info in the elapsed call back
 		}
 		
-		private const int VideoUploadQuoatMaxLength = 100;
+		private const int VideoUploadQuotaMaxLength = 100;
 		/// <summary>
 		/// 1000 * 60 * 310 = 18,600,000 ms per quota window.
 		/// </summary>
@@ -108,13 +108,13 @@ namespace SolvaRex
 		private MoviePriorityQueue CheckStatusJobQueue;
 		private Hashtable		VideoUploadQuotaUsers = new Hashtable();
 		private object			VideoUploadQuotaLocker = new object();
-		public	MovieParams		CurrentConvesionJob = null;
+		public	MovieParams		CurrentConversionJob = null;
 		public	MovieParams		CurrentUploadJob = null;
 		bool					uploading = false;
 		public static Hashtable ExtensionToPlayer = null;
 
 		public NotifyQuickForm	notifyQuickForm;
-		public delegate void NotifyQuickForm(string fullPath, string percengate, MoviePanel.Status status);
+		public delegate void NotifyQuickForm(string fullPath, string percentage, MoviePanel.Status status);
 
 		private bool			NetworkIsUp;
 		private bool			LastVidFromDragAndDrop = true;
@@ -130,9 +130,9 @@ namespace SolvaRex
 				if (ret == null)
 					return true;
 				
-				// The limit is reached once the count is VideoUploadQuoatMaxLength or more. An
+				// The limit is reached once the count is VideoUploadQuotaMaxLength or more. An
 				// account with no entry always passes.
-				bool IsOk = ret.Counter < VideoUploadQuoatMaxLength;
+				bool IsOk = ret.Counter < VideoUploadQuotaMaxLength;
 
 				if (!IsOk)
 					myQuickForm.VideoQuotaNotifier(username, true);
@@ -218,7 +218,7 @@ namespace SolvaRex
 					timer.Start();
 				}
 		
-				// Once the counter reaches VideoUploadQuoatMaxLength, the account's jobs are
+				// Once the counter reaches VideoUploadQuotaMaxLength, the account's jobs are
 				// locked in UploadJobQueue until the timer fires.
 				ret.Counter = ret.Counter + 1 + counter;
 				VideoUploadQuotaUsers[Username] = ret;
@@ -400,13 +400,13 @@ namespace SolvaRex
 						int count = Convert.ToInt32(user[1]) - 1;
 						// Remaining time = saved absolute expiry minus now. For example, 1,000,000
 						// ms saved ahead of now re-arms a 1,000,000 ms timer.
-						double timeoutincurrency = Convert.ToDouble(user[2]) - TimeSpan.FromTicks(DateTime.Now.Ticks).TotalMilliseconds;
-						if (timeoutincurrency > 0)
-							VideoUploadQuotaCalc(username, count, timeoutincurrency);
+						double remainingTime = Convert.ToDouble(user[2]) - TimeSpan.FromTicks(DateTime.Now.Ticks).TotalMilliseconds;
+						if (remainingTime > 0)
+							VideoUploadQuotaCalc(username, count, remainingTime);
 					}
 				}
 				
-				myQuickForm.notifyFileToUploadCallbak = new QuickForm.notifyUploadMgr(ProcessMovieFromQuickForm);
+				myQuickForm.notifyFileToUploadCallback = new QuickForm.notifyUploadMgr(ProcessMovieFromQuickForm);
 				myQuickForm.notifyFileToStopCallback = new QuickForm.notifyUploadMgr(StopFileConvert_Upload);
 				myQuickForm.notifyFileToRemoveCallback = new QuickForm.notifyUploadMgr(RemoveMovie);
 				myQuickForm.notifyFilesToAddCallback = new QuickForm.notifyUploadMgrAddFile(addMovie);
@@ -426,7 +426,7 @@ namespace SolvaRex
 				myMainForm.myQuickForm = myQuickForm;
 				notifyQuickForm = new NotifyQuickForm(myQuickForm.getPercentageFromMgr);
 				
-				conversionLogicThread = new Thread(new ThreadStart(thread_CoversionLogic));
+				conversionLogicThread = new Thread(new ThreadStart(thread_ConversionLogic));
 				conversionLogicThread.IsBackground = true;
 				conversionLogicThread.Start();
 				
@@ -440,9 +440,9 @@ namespace SolvaRex
 
 				WMPFormManager = new AUAForm();
 				wmpManager = new AUAManager();
-				wmpManager.notifyQuickAddMovieCallbak = new AUAManager.notifyUploadQueueMgr(addMovie);
-				wmpManager.notifyAddMovieCallbak = new AUAManager.notifyUploadQueueMgr(wmpAddMovieDetailedForm);
-				wmpManager.notifyGetMovieLengthCallbak = new AUAManager.notifyUploadQueueMgrReturnInt(ffmpegConverter.getDuration);
+				wmpManager.notifyQuickAddMovieCallback = new AUAManager.notifyUploadQueueMgr(addMovie);
+				wmpManager.notifyAddMovieCallback = new AUAManager.notifyUploadQueueMgr(wmpAddMovieDetailedForm);
+				wmpManager.notifyGetMovieLengthCallback = new AUAManager.notifyUploadQueueMgrReturnInt(ffmpegConverter.getDuration);
 				
 				// The data folder is emptied on every start. A file that cannot be deleted is only
 				// logged, and startup continues.
@@ -812,15 +812,15 @@ namespace SolvaRex
 					// The partial output is deleted only when it is a separate file from the
 					// original.
 					ConversionJobQueue.remove(movieToStop.fullPath);
-					if (CurrentConvesionJob != null && CurrentConvesionJob.moviePanel.fullPath == movieToStop.fullPath)
+					if (CurrentConversionJob != null && CurrentConversionJob.moviePanel.fullPath == movieToStop.fullPath)
 					{
 						ffmpegConverter.kill();
-						if (CurrentConvesionJob.OriginalFileFullPath != CurrentConvesionJob.ConvertedFileFullPath &&
-						    File.Exists(CurrentConvesionJob.ConvertedFileFullPath))
+						if (CurrentConversionJob.OriginalFileFullPath != CurrentConversionJob.ConvertedFileFullPath &&
+						    File.Exists(CurrentConversionJob.ConvertedFileFullPath))
 						{
-							File.Delete(CurrentConvesionJob.ConvertedFileFullPath);
+							File.Delete(CurrentConversionJob.ConvertedFileFullPath);
 						}
-						CurrentConvesionJob = null;
+						CurrentConversionJob = null;
 					}
 				}
 				catch (Exception e)
@@ -870,16 +870,16 @@ namespace SolvaRex
 				switch (msg.Type)
 				{
 					case FFMpegMsg.MsgType.Converted:
-						notifyQuickForm.Invoke(CurrentConvesionJob.OriginalFileFullPath, "", MoviePanel.Status.ConversionDone);
+						notifyQuickForm.Invoke(CurrentConversionJob.OriginalFileFullPath, "", MoviePanel.Status.ConversionDone);
 						lock (uploadingLocker) //convertLock
 						{
-							CurrentConvesionJob.ConvertedFileFullPath = msg.ConvertFile;
-							CurrentConvesionJob.WasConverted = true;
+							CurrentConversionJob.ConvertedFileFullPath = msg.ConvertFile;
+							CurrentConversionJob.WasConverted = true;
 							
 							
-							UploadJobQueue.pushToEnd(CurrentConvesionJob);
+							UploadJobQueue.pushToEnd(CurrentConversionJob);
 
-							CurrentConvesionJob = null;
+							CurrentConversionJob = null;
 
 							Monitor.PulseAll(uploadingLocker);
 						}
@@ -896,21 +896,21 @@ namespace SolvaRex
 						break;
 						
 					case FFMpegMsg.MsgType.Converting:
-						notifyQuickForm.Invoke(CurrentConvesionJob.OriginalFileFullPath, msg.Text, MoviePanel.Status.Converting);
+						notifyQuickForm.Invoke(CurrentConversionJob.OriginalFileFullPath, msg.Text, MoviePanel.Status.Converting);
 						break;
 						
 					case FFMpegMsg.MsgType.Error:
 						// A failed conversion falls back to uploading the original file
 						// unconverted.
-						notifyQuickForm.Invoke(CurrentConvesionJob.OriginalFileFullPath, "", MoviePanel.Status.ConversionDone);
+						notifyQuickForm.Invoke(CurrentConversionJob.OriginalFileFullPath, "", MoviePanel.Status.ConversionDone);
 						lock (uploadingLocker) //convertLock
 						{
-							CurrentConvesionJob.ConvertedFileFullPath = CurrentConvesionJob.OriginalFileFullPath;
-							CurrentConvesionJob.WasConverted = true;
+							CurrentConversionJob.ConvertedFileFullPath = CurrentConversionJob.OriginalFileFullPath;
+							CurrentConversionJob.WasConverted = true;
 							
-							UploadJobQueue.pushToEnd(CurrentConvesionJob);
+							UploadJobQueue.pushToEnd(CurrentConversionJob);
 
-							CurrentConvesionJob = null;
+							CurrentConversionJob = null;
 
 							Monitor.PulseAll(uploadingLocker);
 						}
@@ -992,7 +992,7 @@ namespace SolvaRex
 			}
 		}
 
-		private void thread_CoversionLogic()
+		private void thread_ConversionLogic()
 		{
 			while (true)
 			{
@@ -1024,8 +1024,8 @@ namespace SolvaRex
 					catch (Exception e)
 					{
 						DebugPrinter.write("====================================================");
-						DebugPrinter.write("UploadQueueMgr.thread_CoversionLogic error: " + e.Message);
-						DebugPrinter.write("UploadQueueMgr.thread_CoversionLogic error");
+						DebugPrinter.write("UploadQueueMgr.thread_ConversionLogic error: " + e.Message);
+						DebugPrinter.write("UploadQueueMgr.thread_ConversionLogic error");
 					}
 				}
 			}
@@ -1033,14 +1033,14 @@ namespace SolvaRex
 
 		private void thread_Converting(object o)
 		{
-			CurrentConvesionJob = o as MovieParams;
-			ffmpegConverter.prepareMovieForConversion(CurrentConvesionJob);
+			CurrentConversionJob = o as MovieParams;
+			ffmpegConverter.prepareMovieForConversion(CurrentConversionJob);
 			
 			
 			try
 			{
 				//The real convertion ffmpeg at work:
-				if (CurrentConvesionJob.Split)
+				if (CurrentConversionJob.Split)
 				{
 					ffmpegConverter.Split();
 				}
@@ -1115,13 +1115,13 @@ namespace SolvaRex
 					// toward the account's quota and clears the uploading flag.
 					if (ConfigManager.UseProxy && !TubeMgr.ProxyIsAlive())
 					{
-						TubeMsg com = new TubeMsg();
-						com.Type = TubeMsg.MsgType.Error;
-						com.Text = "The proxy server is not active";
+						TubeMsg msg = new TubeMsg();
+						msg.Type = TubeMsg.MsgType.Error;
+						msg.Text = "The proxy server is not active";
 
 						Monitor.PulseAll(uploadingLocker);
 
-						MessagesFromYoutube(com);
+						MessagesFromYoutube(msg);
 						return;	
 					}
 
@@ -1136,10 +1136,10 @@ namespace SolvaRex
 				}
 				catch (Exception e)
 				{
-					TubeMsg com = new TubeMsg();
-					com.Type = TubeMsg.MsgType.Error;
-					com.Text = e.Message;
-					MessagesFromYoutube(com);
+					TubeMsg msg = new TubeMsg();
+					msg.Type = TubeMsg.MsgType.Error;
+					msg.Text = e.Message;
+					MessagesFromYoutube(msg);
 				}
 				finally
 				{
@@ -1189,23 +1189,23 @@ namespace SolvaRex
 		{
 			try
 			{
-				bool checkIfMovied = false;
-				bool checkIfDimScheduled = false;
+				bool checkIfMoviesPending = false;
+				bool checkIfScheduled = false;
 				string warningText = "";
 				// A warning is shown only if work is pending or a schedule is set. "Don't ask
 				// again" lasts for the rest of this run.
-				if (!ConversionJobQueue.IsEmpty || !UploadJobQueue.IsEmpty || CurrentConvesionJob != null || CurrentUploadJob != null)
+				if (!ConversionJobQueue.IsEmpty || !UploadJobQueue.IsEmpty || CurrentConversionJob != null || CurrentUploadJob != null)
 				{
-					checkIfMovied = true;
+					checkIfMoviesPending = true;
 					warningText = "Upload is in progress.\nAre you sure you want to exit?";
 				}
 				else if (myQuickForm.ScheduleSet)
 				{
-					checkIfDimScheduled = true;
+					checkIfScheduled = true;
 					warningText = "Scheduled upload was set.\nAre you sure you want to exit?";
 				}
 
-				if ((!exit_dontAsk) && (checkIfMovied || checkIfDimScheduled))
+				if ((!exit_dontAsk) && (checkIfMoviesPending || checkIfScheduled))
 				{
 					FormWarning fw = new FormWarning(warningText, false);
 					DialogResult result = fw.ShowDialog(myQuickForm);

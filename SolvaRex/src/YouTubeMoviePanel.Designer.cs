@@ -246,7 +246,7 @@ namespace SolvaRex
             this.pictureBoxYouTubeShare.TabIndex = 25;
             this.pictureBoxYouTubeShare.TabStop = false;
             this.toolTip1.SetToolTip(this.pictureBoxYouTubeShare, "Share with YouTube contacts");
-            this.pictureBoxYouTubeShare.Click += new System.EventHandler(this.linkLabelMailing_Click);
+            this.pictureBoxYouTubeShare.Click += new System.EventHandler(this.pictureBoxYouTubeShare_Click);
             // 
             // webBrowser1
             // 

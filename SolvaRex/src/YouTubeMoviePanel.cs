@@ -26,7 +26,7 @@ namespace SolvaRex
         //Notification
         //Notification to callback, that this YouTube Movie Panel is completed its job of getting thumbnails... etc.. and ready to be removed
         public delegate void notifyQuickForm(YouTubeMoviePanel TubePanel);
-        public notifyQuickForm notifyPanelToRemoveCallbak;
+        public notifyQuickForm notifyPanelToRemoveCallback;
         //Notification to callback, that the playlist position of this YouTube Movie Panel has changed
         public delegate void notifyQuickFormPlaylistPosition(int origPos, int newPos);
         public notifyQuickForm notifyAddMeToPlaylistCallback;
@@ -43,7 +43,7 @@ namespace SolvaRex
 
         public int AutoSendYouTubeCounter = 0;
         public int AutoSendEmailCounter = 0;
-        public int AutoSentTwitterCounter = 0;
+        public int AutoSendTwitterCounter = 0;
         private int AutoSendTwitterRetry = 0;
 
         public MovieDetailedForm movieDetailedForm = null;
@@ -201,7 +201,7 @@ namespace SolvaRex
                             case Contact.Types.Twitter:
                                 try
                                 {
-                                    AutoSentTwitterCounter++;
+                                    AutoSendTwitterCounter++;
                                 }
                                 catch (Exception ex)
                                 {
@@ -475,13 +475,13 @@ namespace SolvaRex
             if (checkBoxSelectMovie.Checked && !IsPlaylist)
                 PlaylistCounter--;
             notifyRemoveFromPlaylistCallback(this);
-            notifyPanelToRemoveCallbak(this);
+            notifyPanelToRemoveCallback(this);
         }
 
-        private void linkLabelMailing_Click(object sender, EventArgs e)
+        private void pictureBoxYouTubeShare_Click(object sender, EventArgs e)
         {
-            InboxForm iFrom = new InboxForm(vidID, PlaylistID, labelYouTubeLink.Text);
-            iFrom.ShowDialog();
+            InboxForm inboxForm = new InboxForm(vidID, PlaylistID, labelYouTubeLink.Text);
+            inboxForm.ShowDialog();
         }
 
         private void copyLinkToolStripMenuItem_Click(object sender, EventArgs e)
@@ -495,8 +495,8 @@ namespace SolvaRex
 
         private void shareWithYourContactsToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            InboxForm iFrom = new InboxForm(vidID, PlaylistID, labelYouTubeLink.Text);
-            iFrom.ShowDialog();
+            InboxForm inboxForm = new InboxForm(vidID, PlaylistID, labelYouTubeLink.Text);
+            inboxForm.ShowDialog();
         }
 
         private void twitterToolStripMenuItem_Click(object sender, EventArgs e)
@@ -640,7 +640,7 @@ namespace SolvaRex
                 // to have been called first. The panel is removed only if the delete succeeds.
                 if (TubeMgr.DeleteVideo(vidID, movieDetailedForm.movieExtandedPanel.MyUsername, movieDetailedForm.movieExtandedPanel.MyPassword))
                 {
-                    notifyPanelToRemoveCallbak(this);
+                    notifyPanelToRemoveCallback(this);
                 }
             } 
         }

@@ -146,9 +146,9 @@ namespace VersionCheck
             {
                 Directory.Delete("update", true);
             }
-            Process my = new Process();
-            my.StartInfo.FileName = Application.StartupPath + Path.DirectorySeparatorChar + "solvarex.exe";
-            my.Start();
+            Process solvarex = new Process();
+            solvarex.StartInfo.FileName = Application.StartupPath + Path.DirectorySeparatorChar + "solvarex.exe";
+            solvarex.Start();
             Environment.Exit(0);
         }
 

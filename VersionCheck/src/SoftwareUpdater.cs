@@ -210,7 +210,7 @@ namespace VersionCheck
             Uri uri = new Uri(PassedURL);
 
             webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(DownloadProgressCallback);
-            webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(DownloadFileCallBack2);
+            webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(DownloadFileCallback);
             webClient.DownloadFileAsync(uri, ".\\update\\" + Path.GetFileName(PassedFilename.Replace('\\', Path.DirectorySeparatorChar)));
             SetText(PassedFilename);
         }
@@ -298,7 +298,7 @@ namespace VersionCheck
             }
         }
 
-        private void DownloadFileCallBack2(Object sender, AsyncCompletedEventArgs e)
+        private void DownloadFileCallback(Object sender, AsyncCompletedEventArgs e)
         {
             if (UpdateFiles.Count > 0)
             {
