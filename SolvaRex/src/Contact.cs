@@ -71,12 +71,10 @@ namespace SolvaRex
                 } else if (Type == Contact.Types.Twitter) {
                     try {
                         bStatus = true;
-                        TwitterAPI api;
-                        api = new TwitterAPI();
-                        String[] records;
+                        TwitterAPI api = new TwitterAPI();
                         // For Twitter the Password field holds "username?password", split at the
                         // first '?'.
-                        records = Password.Split('?');
+                        String[] records = Password.Split('?');
                         String username = records[0];
                         String password = records[1];
                         api.AuthenticateWith(TwitterPanel.ConsumerKey, TwitterPanel.ConsumerSecret, username, password);
@@ -116,7 +114,7 @@ namespace SolvaRex
 
             // The callback is raised on the worker thread, so UI handlers must marshal back to the
             // form thread.
-            notifyAddContactStatus((Contact.Types) Type, bStatus);
+            notifyAddContactStatus(Type, bStatus);
         }
 
         static ArrayList contactsToDelete;
@@ -313,8 +311,7 @@ namespace SolvaRex
                     }
                 }
                 
-                Contact[] Contacts = (Contact[])cons.ToArray(typeof(Contact));
-                return Contacts;
+                return (Contact[])cons.ToArray(typeof(Contact));
             }
         }
 

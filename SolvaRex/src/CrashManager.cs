@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using SolvaRex;
 using System.IO;
 
 namespace SolvaRex
@@ -251,8 +250,8 @@ namespace SolvaRex
         }
 
         /// <summary>
-        ///  U don't have to upload movies, just retrouve info about all movies 
-        /// that have been uploaded.
+        /// Nothing is uploaded again: this only retrieves the details of the movies that have
+        /// been uploaded.
         /// </summary>
         public static void GetYouTubeMovies()
         {

@@ -227,9 +227,8 @@ namespace SolvaRex
                     {
                         iFrame = Convert.ToInt32(sErrData);
                     }
-                    catch (FormatException e)
+                    catch (FormatException)
                     {
-                        var s = e.Data.ToString();
                         Console.WriteLine(err.Data);
                         return;
 
@@ -283,9 +282,8 @@ namespace SolvaRex
                         length = fs.Length;
                         fs.Close();
                     }
-                    catch (System.IO.IOException err)
+                    catch (System.IO.IOException)
                     {
-                        string err_msg = err.ToString();
                     }
 
                     if (length == 0) bErrorTheLengthOfFileIsZero = true;

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using System.Windows.Forms;
 using System.Web.Mail;
 using System.Drawing;
 using System.Collections;

@@ -211,7 +211,7 @@ namespace SolvaRex
             RichTextBox rb = sender as RichTextBox;
             // Each change resets the font to Arial 9, so pasted rich text cannot keep its own
             // font.
-            rb.Font = new Font("arial", (float)9);
+            rb.Font = new Font("arial", 9);
 
             // Each assignment to Text raises TextChanged again. Each pass removes one level of
             // doubles, so the handler repeats until none of these patterns is left.
@@ -396,7 +396,7 @@ namespace SolvaRex
         private void richTextTitle_TextChanged(object sender, EventArgs e)
         {
             RichTextBox rb = sender as RichTextBox;
-            rb.Font = new Font("arial", (float)9);
+            rb.Font = new Font("arial", 9);
             labelTitleLength.Text = "(" + richTextTitle.Text.Length + "/" + richTextTitle.MaxLength + ")";
             labelDescriptionLength.Text = "(" + richTextDescription.Text.Length + "/" + richTextDescription.MaxLength + ")";
         }

@@ -91,7 +91,7 @@ namespace SolvaRex
         }
 
         /// <summary>
-        /// push movie to the first place inseade of the qulification place
+        /// push movie to the front of the queue instead of its place by size
         /// </summary>
         /// <param name="movie">movie to insert to the start</param>
         public void pushToStart(MovieParams movie)

@@ -177,7 +177,6 @@ namespace SolvaRex
             ID[0] = VidIDtoAdd;
             for (int i = 0; i < checkedListBoxPlaylists.CheckedItems.Count; i++)
             {
-                string id = checkedListBoxPlaylists.CheckedItems[i].ToString();
                 arr.Add(checkedListBoxPlaylists.CheckedItems[i].ToString());
             }
 

@@ -114,7 +114,7 @@ namespace SolvaRex
             }
         }
 
-        // uplaod a video through HTTP
+        // upload a video through HTTP
         public void HttpUpload(string FileName, string title, string description,
             string category, string tags, bool share, bool unlisted)
         {
@@ -397,7 +397,7 @@ namespace SolvaRex
                         notifyCallback(msg);
                     }
 
-                    string vidId = GetUploadResponse(cookie);
+                    GetUploadResponse(cookie);
                 }
                 catch (Exception ex)
                 {
@@ -670,17 +670,14 @@ namespace SolvaRex
                 // Tells OnDone to suppress the completion raised by the cancellation.
                 wasKilled = true;
             }
-            catch (IOException e)
+            catch (IOException)
             {
-                String s = e.ToString();
             }
-            catch (WebException e)
+            catch (WebException)
             {
-                String s = e.ToString();
             }
-            catch (ArgumentNullException e)
+            catch (ArgumentNullException)
             {
-                String s = e.ToString();
             }
 
         }
@@ -760,7 +757,7 @@ namespace SolvaRex
                 request.Insert<Subscription>(new Uri(YouTubeQuery.CreateSubscriptionUri(null)), s);
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }
@@ -801,9 +798,8 @@ namespace SolvaRex
                     friends[counter++] = entry.UserName;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string msg = e.Message;
                 friends = new string[0];
             }
             return friends;
@@ -868,7 +864,7 @@ namespace SolvaRex
         }
 
 
-        // Check the video sstatus (on server). The function returns values of MoviePanel.Status
+        // Check the video status (on server). The function returns values of MoviePanel.Status
         public MoviePanel.Status CheckStatus(string Username, string Password, ref string vidID)
         {
             try
@@ -889,8 +885,7 @@ namespace SolvaRex
                 YouTubeRequest request = new YouTubeRequest(settings);
                 YouTubeEntry entry = (YouTubeEntry)request.Service.Get(entryID);
 
-                MoviePanel.Status status = new MoviePanel.Status();
-                status = MoviePanel.Status.Processing;
+                MoviePanel.Status status = MoviePanel.Status.Processing;
 
                 if (entry.IsDraft)
                 {
@@ -1033,9 +1028,8 @@ namespace SolvaRex
                             Timeout = -1;
                         Monitor.PulseAll(SendingMessageLocker);
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
-                        string Msg = ex.Message;
                     }
                 }
             }
@@ -1097,10 +1091,8 @@ namespace SolvaRex
                           new UserState());
                     Timeout = 1;
                 }
-                catch (Exception ex1)
+                catch (Exception)
                 {
-                    String errMsg = ex1.Message;
-
                     //Something went wrong, we'll try later
                     MessagesQueue.Add(msgPrm);
                     Monitor.PulseAll(SendingMessageLocker);
@@ -1148,7 +1140,7 @@ namespace SolvaRex
                 // Read-only entries are left unchanged and reported as false.
                 if (!video.ReadOnly)
                 {
-                    Video resultVideo = request.Update<Video>(video);
+                    request.Update<Video>(video);
                     return true;
                 }
                 else
@@ -1156,10 +1148,8 @@ namespace SolvaRex
                     return false;
                 }
             }
-            catch (Exception exLocal)
+            catch (Exception)
             {
-                String stry = exLocal.Message;
-
                 return false;
             }
         }
@@ -1199,10 +1189,8 @@ namespace SolvaRex
                     return false;
                 }
             }
-            catch (Exception exLocal)
+            catch (Exception)
             {
-                String stry = exLocal.Message;
-
                 return false;
             }
         }
@@ -1283,15 +1271,13 @@ namespace SolvaRex
 
                     if (pml.Count == 50 || i == videosForPlaylist.Length)
                     {
-                        //Add the viedoes to the playlist
+                        //Add the videos to the playlist
                         error = false;
                         Feed<PlayListMember> resultMembers =
                             request.Batch<PlayListMember>(pml, oldMembers);
                         pml = new List<PlayListMember>();
                         foreach (PlayListMember plmResult in resultMembers.Entries)
                         {
-                            string strID = plmResult.BatchData.Status.Reason;
-                            IEnumerator er = plmResult.BatchData.Status.Errors.GetEnumerator();
                             if (plmResult.BatchData.Status.Code != 201)
                             {
                                 plmResult.BatchData.Type = GDataBatchOperationType.insert;
@@ -1387,7 +1373,7 @@ namespace SolvaRex
                            {
                                PlayListMember plm = new PlayListMember();
                                plm.Id = str_vid;
-                               PlayListMember resultMember = request.AddToPlaylist(p, plm);
+                               request.AddToPlaylist(p, plm);
 
                            }
                        }
@@ -1397,7 +1383,6 @@ namespace SolvaRex
            }
            catch(Exception e)
            {
-               string msg = e.ToString();
                notifyQuickFormAddToPlaylist(false, "Can't add to playlist: " + e.Message);
            }
         }
@@ -1531,10 +1516,8 @@ namespace SolvaRex
                 request.Service.Insert<FriendsEntry>(new Uri(uri), entry);
                 return true;
             }
-            catch (Exception exLocal)
+            catch (Exception)
             {
-                String stry = exLocal.Message;
-
                 return false;
             }
         }

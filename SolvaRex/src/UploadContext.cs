@@ -143,7 +143,6 @@ namespace SolvaRex{
         public bool UpdateChunk()
         {
             int toRead = Math.Min(this.chunkSize, (int)(header.LongLength - this.currentPosition));
-            int currentReadLocation = Convert.ToInt32(this.currentPosition);
 
             requestStream.Write(this.header, (int)this.currentPosition, toRead);
 

@@ -199,14 +199,7 @@ namespace SolvaRex
                                 AutoSendEmailCounter++;
                                 break;
                             case Contact.Types.Twitter:
-                                try
-                                {
-                                    AutoSendTwitterCounter++;
-                                }
-                                catch (Exception ex)
-                                {
-                                    string str = ex.Message;
-                                }
+                                AutoSendTwitterCounter++;
                                 break;
                         }
                     }
@@ -321,14 +314,13 @@ namespace SolvaRex
 
                 TwitterVB2.TwitterAPI twitter = new TwitterVB2.TwitterAPI();
                 twitter.AuthenticateWith(TwitterPanel.ConsumerKey, TwitterPanel.ConsumerSecret, accessToken, accessTokenSecret);
-                var twit = twitter.Update(msg);
+                twitter.Update(msg);
 
                 return true;
             }
             catch (Exception ex)
             {
-                string str = ex.Message;
-                DebugPrinter.write("Twitter.txt", str);
+                DebugPrinter.write("Twitter.txt", ex.Message);
                 return false;
             }
         }
@@ -435,7 +427,7 @@ namespace SolvaRex
         private void timer1_Tick(object sender, EventArgs e)
         {
             // Cycles 0, 1, 2, 0 over the three thumbnail slots.
-            currentThumbnail = (currentThumbnail = currentThumbnail + 1) % thumbnails.Length;
+            currentThumbnail = (currentThumbnail + 1) % thumbnails.Length;
             buttonThumbnails.BackgroundImage = thumbnails[currentThumbnail];
         }
 
@@ -548,9 +540,8 @@ namespace SolvaRex
                     oImageStream.Close(); // Close image stream // Used using
                 } // Close using - This will dispose ImageStream object
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string str = ex.ToString();
             }
             finally
             {
@@ -574,9 +565,9 @@ namespace SolvaRex
         {
             // The update and delete items appear only after AddMoviePanel has supplied the details
             // form, which holds the account they use. The add item is hidden on playlist panels.
-            updateVideoDetailsToolStripMenuItem.Visible = (!(movieDetailedForm == null));
-            deleteFromYouTubeToolStripMenuItem.Visible = (!(movieDetailedForm == null));
-            addMovieToPlaylistToolStripMenuItem.Visible = (!labelPlaylist.Visible);
+            updateVideoDetailsToolStripMenuItem.Visible = movieDetailedForm != null;
+            deleteFromYouTubeToolStripMenuItem.Visible = movieDetailedForm != null;
+            addMovieToPlaylistToolStripMenuItem.Visible = !labelPlaylist.Visible;
 
             // Whether "Add video to playlist" is enabled depends on the asynchronous playlist
             // fetch, handled in callbackGetPlaylistsString.

@@ -11,7 +11,7 @@ namespace VersionCheck
         [STAThread]
         static void Main()
         {
-            MainForm mainForm = new MainForm();
+            new MainForm();
         }
     }
 }

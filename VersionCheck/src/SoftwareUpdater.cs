@@ -97,9 +97,8 @@ namespace VersionCheck
                     Replace(iniFile, "Version " + CurrentVersion, "Version " + LatestVersion))
                     UpdateDone();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string err = ex.Message;
                 UpdateError();
             }
         }
@@ -122,9 +121,8 @@ namespace VersionCheck
                 tw.Dispose();
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string err = ex.Message;
                 UpdateError();
                 return false;
             }
@@ -154,9 +152,8 @@ namespace VersionCheck
                 reader.Close();
                 fs.Close();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string err = ex.Message;
                 if (fs != null) fs.Close();
                 UpdateError();
             }
@@ -196,9 +193,8 @@ namespace VersionCheck
                 reader.Close();
                 fs.Close();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string err = ex.Message;
                 if (fs != null) fs.Close();
                 UpdateError();
             }
