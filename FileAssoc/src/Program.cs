@@ -14,7 +14,7 @@ namespace FileAssoc
         static string IniFile = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) +
                            @"\SolvaRex\settings.ini";
 
-        static string[] extenstions = null;
+        static string[] extensions = null;
 
         static void Main(string[] args)
         {
@@ -27,11 +27,11 @@ namespace FileAssoc
                 if (args.Length != 0)
                 {
                     ReadFile();
-                    for (int i = 0; i < extenstions.Length; ++i)
+                    for (int i = 0; i < extensions.Length; ++i)
                     {
                         // Entries that do not start with a dot are skipped, which also drops the
                         // empty strings left by a trailing or doubled ';'.
-                        if (extenstions[i].Length > 0 && extenstions[i][0] == '.')
+                        if (extensions[i].Length > 0 && extensions[i][0] == '.')
                         {
                             string filetoexec = "";
                             string parameters = "";
@@ -55,7 +55,7 @@ namespace FileAssoc
                             proc.StartInfo.FileName = filetoexec;
                             // Produces for example "uninstall ext=.mp4" or, for add and remove, "
                             // ext=.mp4" with a leading space.
-                            proc.StartInfo.Arguments = parameters + " ext=" + extenstions[i];
+                            proc.StartInfo.Arguments = parameters + " ext=" + extensions[i];
                             proc.StartInfo.UseShellExecute = false;
                             proc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                             proc.StartInfo.CreateNoWindow = true;
@@ -64,7 +64,7 @@ namespace FileAssoc
                             DebugPrinter.write("FileName: " + proc.StartInfo.FileName);
                             DebugPrinter.write("Arguments: " + proc.StartInfo.Arguments);
 
-                            bool started = proc.Start();
+                            proc.Start();
 
                             DebugPrinter.write("started!!!");
 
@@ -83,7 +83,7 @@ namespace FileAssoc
         }
 
         /// <summary>
-        /// Fills extenstions from the first line whose first space-separated token is
+        /// Fills extensions from the first line whose first space-separated token is
         /// AllowedFileTypes.
         /// </summary>
         private static void ReadFile()
@@ -114,7 +114,7 @@ namespace FileAssoc
             // A value like "*.mp3;*.avi" becomes the entries ".mp3" and ".avi"; with no such line
             // the result is one empty entry.
             supported_ext = supported_ext.Replace("*", "");
-            extenstions = supported_ext.Split(new Char[] { ';' });
+            extensions = supported_ext.Split(new Char[] { ';' });
         }
     }
 }
