@@ -274,9 +274,16 @@ namespace SolvaRex
 			for (int i = 0; i < localByName.Length; i++)
 			{
 				Process process = localByName[i];
-				if (process.ProcessName.Contains(defaultPlayer.PlayerName))
+				try
 				{
-					process.Kill();
+					if (process.ProcessName.Contains(defaultPlayer.PlayerName))
+					{
+						process.Kill();
+					}
+				}
+				catch (InvalidOperationException)
+				{
+					// The process ended after the list was taken.
 				}
 			}
 			defaultPlayer.AddMovieToArguments(file);
